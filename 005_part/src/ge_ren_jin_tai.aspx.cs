@@ -11,7 +11,7 @@ using System.Data.OleDb;
 public partial class ge_ren_jin_tai : PublicClass
 {
     #region
-    private CBF.Common.FileOper fo = new CBF.Common.FileOper();
+    private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     private string pageStr = string.Empty;//用于获取输出的页面数据
 
     #endregion

@@ -216,7 +216,7 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
         return zhi.Replace("'", "''");
     }
 
-    private CBF.Common.FileOper fo = new CBF.Common.FileOper();
+    private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     private string pageStr = string.Empty; //返回页面的字符串
 
 

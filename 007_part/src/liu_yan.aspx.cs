@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DRADERO.Common;
-using DRADERO.DateManage;
 using liu_yan;
 
 

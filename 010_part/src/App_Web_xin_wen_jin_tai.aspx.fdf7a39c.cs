@@ -1,3 +1,4 @@
+using System;
 public class xin_wen_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessionState {
     protected System.Web.Profile.DefaultProfile Profile
     {
@@ -275,7 +276,7 @@ string 页数 = Request.QueryString["ye"];
 		return fen_ye_str;
 	}
     
-    private CBF.Common.FileOper fo = new CBF.Common.FileOper();
+    private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     
     private string pageStr = string.Empty;
 }

@@ -11,7 +11,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
         }
     }
     
-    private CBF.Common.FileOper fo = new CBF.Common.FileOper();
+    private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     
     private string pageStr = string.Empty;
     

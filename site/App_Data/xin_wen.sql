@@ -1,0 +1,1 @@
+create table xin_wen (id integer primary key autoincrement, biao_ti text, nei_rong text, fa_bu_shi_jian text);

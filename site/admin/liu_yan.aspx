@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="admin_liu_yan" %><%= liu_yan() %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="si_fa_jin_tai" %><%= si_fa_jin_tai2() %>

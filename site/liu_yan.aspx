@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="liu_yan2" %><%= fan_hui_liu_yan() %>
