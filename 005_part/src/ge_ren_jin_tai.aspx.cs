@@ -311,7 +311,7 @@ public partial class ge_ren_jin_tai : PublicClass
             // A first-page link is added only when page 1 falls outside the window.
             if (jige_xqs > 1)
             {
-                fenye_zifu = fenye_zifu + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", "1") + "\">第一页</a></span> ";
+                fenye_zifu = fenye_zifu + "<span class=fen_yea><a href=\"" + url.Replace("y{$di_ji_ye}/", "") + "\">第一页</a></span> ";
             }
             // The window shows at most 12 numbers and stops at the last page.
             for (int i = 0; i < 12; i++)

@@ -247,7 +247,7 @@ string 页数 = Request.QueryString["ye"];
 				}
 			}
 			if(a >1){
-				fen_ye_str = fen_ye_str + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}","1") + "\">第一页</a></span> ";
+				fen_ye_str = fen_ye_str + "<span class=fen_yea><a href=\"" + url.Replace("y{$di_ji_ye}/","") + "\">第一页</a></span> ";
 			}
 													
 			for(int k=0;k<12;k++){

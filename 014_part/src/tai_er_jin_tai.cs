@@ -426,7 +426,7 @@ public class tai_er_jin_tai : PublicClass//公共类
             if ((jian_qu) > 1)
             {
 
-                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", "1") + "\">第一页</a></span> ";
+                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("y{$di_ji_ye}/", "") + "\">第一页</a></span> ";
             }
 
 

@@ -224,7 +224,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
             }
             if ( (int_shang_yi_ye > 1) ) {
                 fen_ye_str = (fen_ye_str + ("<span class=fen_yea><a href=\"" + ( 
-                    url.Replace("{$di_ji_ye}", "1") + "\">第一页</a></span> ")));
+                    url.Replace("y{$di_ji_ye}/", "") + "\">第一页</a></span> ")));
             }
             for (
             int yu_kong = 0; (yu_kong < 12); yu_kong = (yu_kong + 1)) {
