@@ -13,7 +13,7 @@ def test_deng_lu_hou_kan_dao_cai_dan(zhan):
         assert '<a href="ding_bu_dao_hang.aspx?xin_xi_id=%d" target="frmright">%s</a>' % (id, ming) in r.text
     for id, ming in zhan.sql("guang_li_yuan", "select id, xiang_mu_ming from quan_wei_ren_zheng"):
         assert '<a href="quan_wei_ren_zheng.aspx?xin_xi_id=%d" target="frmright">%s</a>' % (id, ming) in r.text
-    assert 'name="frmright"' in r.text and "deng_lu.aspx?xing_wei=tui_chu" in r.text
+    assert 'name="frmright"' in r.text and '<script src="shang_chu.js">' in r.text and "deng_lu.aspx?xing_wei=tui_chu" in r.text
     # 已登录再开登录页，直接进后台
     assert zhan.get("admin/deng_lu.aspx", s).url.endswith("/admin/Default.aspx")
 

@@ -20,7 +20,8 @@ def test_wen_zhang_guan_li(zhan, biao, mu_lu):
     assert zhan.sql(biao, "select biao_ti, fa_bu_shi_jian from %s where id = ?" % biao, id) == [("新文章", jin_tian)]
     # 列表：标题、删除和修改链接
     assert ">新文章</a>" in r.text and "shang_chu('%s.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d')" % (biao, id) in r.text
-    assert "%s.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=%d" % (biao, id) in r.text and "function shang_chu(url)" in r.text
+    assert "%s.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=%d" % (biao, id) in r.text and '<script src="shang_chu.js">' in r.text
+    assert "function shang_chu(url)" in zhan.get("admin/shang_chu.js").text
     ye = zhan.get("%s/n%d/" % (mu_lu, id)).text
     for wen_zi in ["<title>新文章,DNA亲子鉴定中心</title>", 'content="第一段内容"', "<p>第一段&nbsp;内容</p>", "联系我们", "实验室认可证书", "京ICP备00000000号"]:
         assert wen_zi in ye
