@@ -29,7 +29,7 @@ class Zhan:
 @pytest.fixture(scope="module")
 def zhan(tmp_path_factory):
     mu_lu = str(tmp_path_factory.mktemp("zhan") / "site")
-    for f in subprocess.check_output(["git", "ls-files", "site"], cwd=GEN, text=True).split():
+    for f in subprocess.check_output(["git", "ls-files", "-co", "--exclude-standard", "site"], cwd=GEN, text=True).split():
         os.makedirs(os.path.dirname(os.path.join(mu_lu, f[5:])), exist_ok=True)
         subprocess.check_call(["cp", os.path.join(GEN, f), os.path.join(mu_lu, f[5:])])
     with socket.socket() as so:
