@@ -23,7 +23,8 @@ def test_wen_zhang_guan_li(zhan, biao, mu_lu):
     assert "%s.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=%d" % (biao, id) in r.text and '<script src="shang_chu.js">' in r.text
     assert "function shang_chu(url)" in zhan.get("admin/shang_chu.js").text
     ye = zhan.get("%s/n%d/" % (mu_lu, id)).text
-    for wen_zi in ["<title>新文章,DNA亲子鉴定中心</title>", 'content="第一段内容"', "<p>第一段&nbsp;内容</p>", "联系我们", "实验室认可证书", "京ICP备00000000号"]:
+    for wen_zi in ["<title>新文章,DNA亲子鉴定中心</title>", 'content="第一段内容"', "<p>第一段&nbsp;内容</p>", "联系我们", "实验室认可证书", "京ICP备00000000号",
+                   '首页</a> → <a href="../../%s/" target="_blank">' % mu_lu]:
         assert wen_zi in ye
     assert "{$" not in ye
     # 修改

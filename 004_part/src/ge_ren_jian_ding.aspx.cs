@@ -372,7 +372,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
 
 
         //当前位置
-        string die_r_e = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../xin_wen/\" target=\"_blank\">" + g_s_q_y + "个人亲子鉴定</a> → " + biao_ti;
+        string die_r_e = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../ge_ren/\" target=\"_blank\">" + g_s_q_y + "个人亲子鉴定</a> → " + biao_ti;
         pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", die_r_e);
 
 

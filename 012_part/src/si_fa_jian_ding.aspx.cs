@@ -237,7 +237,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         }
         Reader.Close(); Reader.Dispose(); OleDbHelper2.Close();
         pageStr = pageStr.Replace("{$ding_bu_dao_hang}", dingbudaohang);
-        string dangqianweizhi = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../xin_wen/\" target=\"_blank\">" + gong_si_qu_yu + "DNA司法鉴定</a> → " + biao_ti;
+        string dangqianweizhi = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../si_fa/\" target=\"_blank\">" + gong_si_qu_yu + "DNA司法鉴定</a> → " + biao_ti;
         pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", dangqianweizhi);
         //读取数据库信息证书管理列表
         sql = "select id,xiang_mu_ming,tu_biao from [quan_wei_ren_zheng]";
