@@ -24,6 +24,13 @@ public class PublicClass : System.Web.UI.Page
         Session.Remove(deng_lu_ming);
     }
 
+    //后台令牌：每个会话一个随机值，后台的删除链接带上它（ling_pai=），删除前核对，别的网页就删不了
+    public string ling_pai()
+    {
+        if (Session["ling_pai"] == null) { Session["ling_pai"] = Guid.NewGuid().ToString("N"); }
+        return Session["ling_pai"].ToString();
+    }
+
     //还原特殊符号：&#39; 还原为 '，&quot; 还原为 "
     public string huan_yuan_te_shu_fu_hao(string zi_fu)
     {
@@ -70,20 +77,22 @@ public class PublicClass : System.Web.UI.Page
             {
                 fen_ye += "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", ye.ToString()) + "\">" + ye + "</a></span> ";
             }
+            ye--;
         }
         else
         {
-            //从当前页前 8 页开始，最多 12 个页码
+            //从当前页前 9 页开始，最多 12 个页码
             ye = Math.Max(1, di_ji_ye - 9);
             if (ye > 1) { fen_ye += "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", "1") + "\">第一页</a></span> "; }
             for (int i = 0; i < 12; i++)
             {
                 if (ye == di_ji_ye) { fen_ye += "<span class=fen_yeb>" + ye + "</span> "; }
                 else { fen_ye += "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", ye.ToString()) + "\">" + ye + "</a></span> "; }
-                if (ye >= zong_ye_shu) { break; }
+                if (ye >= zong_ye_shu || i == 11) { break; }
                 ye++;
             }
         }
+        //ye 停在最后显示的页码上，后面还有页时链接最后一页
         if (ye < zong_ye_shu) { fen_ye += "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", zong_ye_shu.ToString()) + "\">最后一页</a></span> "; }
         return fen_ye;
     }

@@ -20,8 +20,9 @@ def test_deng_lu_hou_kan_dao_cai_dan(zhan):
 
 def test_mi_ma_cuo_wu(zhan):
     s = requests.Session()
-    r = s.post(zhan.url + "admin/deng_lu.aspx", data={"yong_hu": "admin", "mi_ma": "cuo"})
-    assert "用户名或者密码错误" in r.text and 'name="mi_ma"' in r.text
+    for mi_ma in ["cuo", "ADMIN888"]:
+        r = s.post(zhan.url + "admin/deng_lu.aspx", data={"yong_hu": "admin", "mi_ma": mi_ma})
+        assert "用户名或者密码错误" in r.text and 'name="mi_ma"' in r.text, mi_ma
     assert zhan.get("admin/Default.aspx", s).url.endswith("/admin/deng_lu.aspx")
 
 

@@ -1,5 +1,6 @@
 # 网站设置、导航页、认证页，以及生成的首页和列表页
 import os, re
+from concurrent.futures import ThreadPoolExecutor
 import pytest
 from conftest import lian_jie
 
@@ -80,13 +81,23 @@ def test_lie_biao_fen_ye(zhan, mu_lu, biao):
                 assert os.path.exists(os.path.join(zhan.mu_lu, href[1:], "Default.html")), (n, href)
 
 
+def test_bing_fa(zhan):
+    # 同时来的请求各用各的数据库连接，谁也不关掉别人的（每个请求用自己的会话，会话不让它们排队）
+    ss = [zhan.deng_lu() for _ in range(12)]
+    ye = ["liu_yan.aspx", "admin/liu_yan.aspx", "admin/xin_wen.aspx", "admin/si_fa_jian_ding.aspx"] * 6
+    ye += ["admin/%s_jin_tai.aspx?ye=%d" % (mu_lu, n) for mu_lu in ("ge_ren", "tai_er") for n in range(2, 14)]
+    with ThreadPoolExecutor(12) as chi:
+        for lu_jing, r in zip(ye, chi.map(lambda i: zhan.get(ye[i], ss[i % 12]), range(len(ye)))):
+            assert r.status_code == 200 and "Exception" not in r.text, lu_jing
+
+
 # 放在最后：它改了网站名和服务范围
 def test_wang_zhan_she_zhi(zhan):
     s = zhan.deng_lu()
     zhi = {k: "新" + k for k in SHE_ZHI}
     zhi.update(wan_zhan_ming="O'Neil鉴定中心", fu_wu_fan_wei="")
-    r = s.post(zhan.url + "admin/wang_zhan_she_zhi.aspx?xing_wei=xiu_gai", data=zhi)
-    assert r.url.endswith("/admin/wang_zhan_she_zhi.aspx")
+    assert "URL=wang_zhan_she_zhi.aspx" in s.post(zhan.url + "admin/wang_zhan_she_zhi.aspx?xing_wei=xiu_gai", data=zhi).text
+    r = zhan.get("admin/wang_zhan_she_zhi.aspx", s)
     for k, v in zhi.items():
         assert 'name="%s" value="%s"' % (k, v) in r.text or k == "tong_ji_dai_ma"
     assert ">新tong_ji_dai_ma</textarea>" in r.text

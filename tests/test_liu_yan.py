@@ -1,5 +1,5 @@
 # 公开留言板和后台留言列表
-import datetime
+import datetime, re
 import requests
 
 LIU_YAN = {"xing_ming": "张三", "you_xiang": "zhang@example.com", "di_zhi": "北京", "dian_hua": "13900000000", "nei_rong": "想预约鉴定"}
@@ -19,12 +19,16 @@ def test_liu_yan(zhan):
     ma = zhan.get("yan_zheng_ma.aspx", s).text.strip()
     r = ti_jiao(zhan, s, yan_zheng_ma=ma)
     assert "留言成功请等待 我方查阅" in r.text and 'URL=http://127.0.0.1' in r.text
+    assert "请输入验证码" in ti_jiao(zhan, s, yan_zheng_ma=ma).text      # 用过的验证码作废
     jin_tian = "{0.year}年{0.month}月{0.day}日".format(datetime.date.today())
-    id, = zhan.sql("liu_yan", "select id from liu_yan where xing_ming = '张三' and fa_bu_shi_jian = ?", jin_tian)[0]
+    (id,), = zhan.sql("liu_yan", "select id from liu_yan where xing_ming = '张三' and fa_bu_shi_jian = ?", jin_tian)
     hou_tai = zhan.deng_lu()
     lie_biao = zhan.get("admin/liu_yan.aspx", hou_tai).text
     assert "张三 - - " + jin_tian in lie_biao and "想预约鉴定" in lie_biao and "zhang@example.com" in lie_biao
-    r = zhan.get("admin/liu_yan.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d" % id, hou_tai, headers={"Referer": zhan.url + "admin/liu_yan.aspx"})
+    lian, hui = "admin/liu_yan.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d" % id, {"Referer": zhan.url + "admin/liu_yan.aspx"}
+    zhan.get(lian, hou_tai, headers=hui)                                   # 没有令牌的删除链接不删
+    assert zhan.sql("liu_yan", "select count(*) from liu_yan where id = ?", id) == [(1,)]
+    r = zhan.get("admin/liu_yan.aspx" + re.search(r'href="(\?xing_wei=shang_chu_xin_xi&xin_xi_id=%d&ling_pai=\w+)"' % id, lie_biao).group(1), hou_tai, headers=hui)
     assert r.url.endswith("/admin/liu_yan.aspx") and "想预约鉴定" not in r.text
     assert zhan.sql("liu_yan", "select count(*) from liu_yan where id = ?", id) == [(0,)]
 

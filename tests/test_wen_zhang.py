@@ -1,5 +1,5 @@
 # 新闻、司法鉴定、个人鉴定三个栏目的文章管理和文章静态页
-import datetime, os
+import datetime, os, re
 import pytest
 
 LAN_MU = [("xin_wen", "xin_wen"), ("si_fa_jian_ding", "si_fa"), ("ge_ren_jian_ding", "ge_ren")]
@@ -19,7 +19,8 @@ def test_wen_zhang_guan_li(zhan, biao, mu_lu):
     jin_tian = "{0.year}年{0.month}月{0.day}日".format(datetime.date.today())
     assert zhan.sql(biao, "select biao_ti, fa_bu_shi_jian from %s where id = ?" % biao, id) == [("新文章", jin_tian)]
     # 列表：标题、删除和修改链接
-    assert ">新文章</a>" in r.text and "shang_chu('%s.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d')" % (biao, id) in r.text
+    shang_chu = re.search(r"shang_chu\('(%s\.aspx\?xing_wei=shang_chu_xin_xi&xin_xi_id=%d&ling_pai=\w+)'\)" % (biao, id), r.text).group(1)
+    assert ">新文章</a>" in r.text
     assert "%s.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=%d" % (biao, id) in r.text and '<script src="shang_chu.js">' in r.text
     assert "function shang_chu(url)" in zhan.get("admin/shang_chu.js").text
     ye = zhan.get("%s/n%d/" % (mu_lu, id)).text
@@ -34,8 +35,10 @@ def test_wen_zhang_guan_li(zhan, biao, mu_lu):
     assert "self.close()" in r.text
     assert zhan.sql(biao, "select biao_ti, nei_rong from %s where id = ?" % biao, id) == [("改过的", "<b>新内容</b>")]
     assert "<b>新内容</b>" in zhan.get("%s/n%d/" % (mu_lu, id)).text
-    # 删除
+    # 删除：没有令牌不删，列表里的链接才删
     zhan.get("admin/%s.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d" % (biao, id), s)
+    assert zhan.sql(biao, "select count(*) from %s where id = ?" % biao, id) == [(1,)]
+    zhan.get("admin/" + shang_chu, s)
     assert zhan.sql(biao, "select count(*) from %s where id = ?" % biao, id) == [(0,)]
     assert not os.path.exists(os.path.join(zhan.mu_lu, mu_lu, "n%d" % id))
     assert "改过的" not in zhan.get("admin/%s.aspx" % biao, s).text
@@ -57,9 +60,9 @@ def test_lie_biao_fen_ye(zhan, biao, mu_lu):
 @pytest.mark.parametrize("biao,mu_lu", LAN_MU)
 def test_id_bu_shi_shu_zi(zhan, biao, mu_lu):
     s = zhan.deng_lu()
-    id, _ = tian_jia(zhan, s, biao, "留着", "内容")
+    id, r = tian_jia(zhan, s, biao, "留着", "内容")
     hang = zhan.sql(biao, "select * from %s" % biao)
-    zhan.get("admin/%s.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d or 1=1" % (biao, id), s)
+    zhan.get("admin/%s.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=%d or 1=1&%s" % (biao, id, re.search(r"ling_pai=\w+", r.text).group()), s)
     s.post(zhan.url + "admin/%s.aspx?xing_wei=xiu_gai&xin_xi_id=%d or 1=1" % (biao, id), data={"biao_ti": "x", "Content": "x"})
     assert zhan.sql(biao, "select * from %s" % biao) == hang
 

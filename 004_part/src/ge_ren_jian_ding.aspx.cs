@@ -95,6 +95,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
             //删除信息
             case "shang_chu_xin_xi":
                 {
+                    if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
                     sql = "delete from ge_ren_jian_ding where id = " + id;
                     OleDbHelper4.ExecuteCmd(sql);
                     OleDbHelper4.Close();
@@ -221,7 +222,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
 
         // fy2 keeps the requested page number as given (0 when absent); it is what the pager
         // receives, while fy defaults to 1.
-        int fy2 = Convert.ToInt32(r_s);
+        int fy2 = (r_s == "") ? 0 : Convert.ToInt32(r_s);
         if (r_s == "" || r_s == null || r_s == "0")
         {
             r_s = "1";
@@ -253,7 +254,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
         for (int i = first; i < last; i++)
         {
             s += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../../ge_ren/n" + dt.Rows[i]["id"].ToString() + "/ target=_blank>" + dt.Rows[i]["biao_ti"].ToString() + "</a></div><div class=\"h_t_y_h_lie2\">" + dt.Rows[i]["fa_bu_shi_jian"].ToString() + "</div>";
-            s += "<div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('ge_ren_jian_ding.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "');\" target=_top> 删除 </a></div>";
+            s += "<div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('ge_ren_jian_ding.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "&ling_pai=" + ling_pai() + "');\" target=_top> 删除 </a></div>";
             s += "<div class=\"h_t_y_h_lie4\"><a href=\"ge_ren_jian_ding.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "\" target=\"_blank\"> 修改 </a></div></div>";
 
         }
@@ -275,7 +276,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
     public void jin_tai_sheng_cheng(string xin_xi_id, string biao_ti, string nei_rong, string mu_lu)
     {
         //组合页面
-        pageStr = fo.readOneFile(@"\mo_ban\", "tou.html");
+        string pageStr = fo.readOneFile(@"\mo_ban\", "tou.html");   //静态页用自己的字符串，不动后台页面的 pageStr
         pageStr += fo.readOneFile(@"\mo_ban\wen_zhang\", "wen_zhang.html");
         pageStr += fo.readOneFile(@"\mo_ban\", "wei.html");
 

@@ -162,9 +162,9 @@ public partial class ge_ren_jin_tai : PublicClass
         string id_str = "";
 
         id_str = Request.QueryString["ye"];
-        // This value is read before the empty or "0" default is applied below. A missing ye
-        // therefore passes 0 to fen_ye_lan2, which treats 0 the same as page 1.
-        int int_di_ji_ye = Convert.ToInt32(id_str);
+        // This value is read before the empty or "0" default is applied below. A missing or empty
+        // ye therefore passes 0 to fen_ye_lan2, which treats 0 the same as page 1.
+        int int_di_ji_ye = (id_str == "") ? 0 : Convert.ToInt32(id_str);
         if ((id_str == "") || (id_str == null) || (id_str == "0")) id_str = "1";
         int int_yeshu = Convert.ToInt32(id_str);
         int mei_ye_tiao_shu = 25;
@@ -285,7 +285,7 @@ public partial class ge_ren_jin_tai : PublicClass
                 di_jiye++;
             }
 
-            if (di_jiye < zong_yeshu)
+            if (di_jiye <= zong_yeshu)
             {
                 fenye_zifu = fenye_zifu + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", Convert.ToString(zong_yeshu)) + "\">最后一页</a></span> ";
             }
@@ -331,7 +331,7 @@ public partial class ge_ren_jin_tai : PublicClass
                     fenye_zifu = fenye_zifu + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", jige_xqs.ToString()) + "\">" + jige_xqs + "</a></span> ";
                 }
 
-                if (jige_xqs >= zong_yeshu) { break; }
+                if (jige_xqs >= zong_yeshu || i == 11) { break; }  //停在最后显示的页码上
                 jige_xqs++;
 
             }

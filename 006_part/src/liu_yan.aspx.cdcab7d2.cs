@@ -55,6 +55,8 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
                 Response.Write("<script> alert('验证码错误'); </script>");
                 return fan_hui_lai_yuan();
             }
+            // A code that matched is used up, so the next message needs a new one.
+            Session.Remove("yan_zheng_ma");
 
 
 
@@ -201,9 +203,9 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
 
     private string fan_hui_lai_yuan()
     {
-        // Refresh with zero delay sends the browser back to where the form was posted from. Throws
-        // when the request carries no Referer header, because UrlReferrer is then null.
-        return "<meta http-equiv=refresh content=\"0;URL=" + HttpUtility.HtmlAttributeEncode(Request.UrlReferrer.ToString()) + "\">";
+        // Refresh with zero delay sends the browser back to where the form was posted from, or to
+        // this page when the request carries no Referer header.
+        return "<meta http-equiv=refresh content=\"0;URL=" + HttpUtility.HtmlAttributeEncode(Request.UrlReferrer == null ? Request.Path : Request.UrlReferrer.ToString()) + "\">";
     }
 
     /// <summary>

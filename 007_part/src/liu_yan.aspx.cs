@@ -46,16 +46,17 @@ public partial class admin_liu_yan : PublicClass
             case "shang_chu_xin_xi":
                 int shang_chu_id;
                 // Only a value that parses as an integer reaches the delete statement, so the SQL
-                // text gets a number and nothing else from the query string.
-                if (int.TryParse(shang_chu_xin_xi_id, out shang_chu_id))
+                // text gets a number and nothing else from the query string; the link must carry
+                // this session's ling_pai.
+                if (int.TryParse(shang_chu_xin_xi_id, out shang_chu_id) && Request.QueryString["ling_pai"] == ling_pai())
                 {
                     yuanyin = "delete from liu_yan where id = " + shang_chu_id;
                     OleDbHelper6.ExecuteCmd(yuanyin);
                     OleDbHelper6.Close();
                 }
                 // After a delete the browser goes back to the page it came from, so the admin
-                // lands on the same list page.
-                Response.Redirect(Request.UrlReferrer.ToString());
+                // lands on the same list page (the list when there is no Referer).
+                Response.Redirect(Request.UrlReferrer == null ? "liu_yan.aspx" : Request.UrlReferrer.ToString());
                 break;
         }
 
@@ -71,7 +72,7 @@ public partial class admin_liu_yan : PublicClass
         string strWebAllValue = "";
         string ye = "";
         ye = Request.QueryString["ye"];
-        int dq_ye = Convert.ToInt32(ye);
+        int dq_ye = (ye == "") ? 0 : Convert.ToInt32(ye);
         // A missing, empty or zero page number falls back to page 1 for the slice.
         if (ye == "" || ye == null || ye == "0") { ye = "1"; }
         System.Int32 dijiye = Convert.ToInt32(ye);
@@ -100,7 +101,7 @@ public partial class admin_liu_yan : PublicClass
                     HttpUtility.HtmlEncode(myDataTable.Rows[i]["you_xiang"].ToString()) + "</div><div class=\"h_t_y_h_lie3\">" +
                     HttpUtility.HtmlEncode(myDataTable.Rows[i]["di_zhi"].ToString()) + "</div><div class=\"h_t_y_h_lie4\">" +
                     HttpUtility.HtmlEncode(myDataTable.Rows[i]["dian_hua"].ToString()) +
-                     " - - <a href=\"?xing_wei=shang_chu_xin_xi&xin_xi_id=" + myDataTable.Rows[i]["id"].ToString() + "\"> 删除 </a> </div></div>";
+                     " - - <a href=\"?xing_wei=shang_chu_xin_xi&xin_xi_id=" + myDataTable.Rows[i]["id"].ToString() + "&ling_pai=" + ling_pai() + "\"> 删除 </a> </div></div>";
             strWebAllValue = strWebAllValue + "<div class=\"wo_de_wang_zhan_ding\">" + HttpUtility.HtmlEncode(myDataTable.Rows[i]["nei_rong"].ToString()) + "</div>";
         }
         ////以下是分页代码.

@@ -204,10 +204,10 @@ public partial class admin_quan_wei_ren_zheng : PublicClass
                 //静态化页面
                 fo.writeOneFile(@"\qwrz" + xin_xi_id + @"\", "Default.html", pageStr);
 
-                // A request without a Referer header makes UrlReferrer null and throws here. By
-                // default the redirect also ends the response, so the code after the switch never
-                // runs for a save.
-                Response.Redirect(Request.UrlReferrer.ToString());
+                // A request without a Referer header goes back to this entry's form. By default the
+                // redirect also ends the response, so the code after the switch never runs for a
+                // save.
+                Response.Redirect(Request.UrlReferrer == null ? "quan_wei_ren_zheng.aspx?xin_xi_id=" + xin_xi_id : Request.UrlReferrer.ToString());
 		        break;
         }
 

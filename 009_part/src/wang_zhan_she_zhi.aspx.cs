@@ -106,7 +106,7 @@ public partial class admin_wang_zhan_she_zhi : PublicClass
                 OleDbHelper2.ExecuteCmd(sql);
                 OleDbHelper2.Close();
                 Response.Write("<script> alert('网站基本资料修改成功 '); </script>");
-                Response.Redirect("wang_zhan_she_zhi.aspx");
+                pageStr = "<meta http-equiv=refresh content='0;URL=wang_zhan_she_zhi.aspx'>";  //提示之后回到设置页（Redirect 会清掉提示）
                 break;
         }
 

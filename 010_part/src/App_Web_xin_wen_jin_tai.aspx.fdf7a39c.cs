@@ -233,7 +233,7 @@ string 页数 = Request.QueryString["ye"];
 				fen_ye_str = fen_ye_str + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}",Convert.ToString(i+2)) + "\">"+ye+"</a></span> ";
 				ye = ye + 1;
 			}
-			if(ye < zong_ye_shu){
+			if(ye <= zong_ye_shu){
 				fen_ye_str = fen_ye_str + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}",zong_ye_shu.ToString()) + "\">最后一页</a></span> ";
 			}
 		}else{
@@ -263,7 +263,7 @@ string 页数 = Request.QueryString["ye"];
 						fen_ye_str = fen_ye_str + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}",a.ToString()) + "\">"+a+"</a></span> ";
 					}
 				}				
-				if(a >=zong_ye_shu){
+				if(a >=zong_ye_shu || k == 11){
 					break;
 				}
 				a = a+1;

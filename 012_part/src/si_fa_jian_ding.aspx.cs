@@ -61,6 +61,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
                 break;
             case "shang_chu_xin_xi":
                 //删除信息
+                if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
                 sql = "delete from si_fa_jian_ding where id = " + xin_xi_id;
                 OleDbHelper3.ExecuteCmd(sql);
                 OleDbHelper3.Close();
@@ -137,7 +138,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         string xinwenbiao = "";
         string fenye = "";
         fenye = Request.QueryString["ye"];
-        int passshu = Convert.ToInt32(fenye);
+        int passshu = (fenye == "") ? 0 : Convert.ToInt32(fenye);
         if (fenye == "" || fenye == null || fenye == "0")
         {
             fenye = "1";
@@ -160,7 +161,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         xinwenbiao = xinwenbiao + "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\">标题</div><div class=\"h_t_y_h_lie2\">发布时间</div><div class=\"h_t_y_h_lie3\"> - - </div><div class=\"h_t_y_h_lie4\"> - - </div></div>";
         for (int i = first; i < last; i++)
         {
-            xinwenbiao = xinwenbiao + "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../si_fa/n" + dt.Rows[i]["id"].ToString() + "/ target=_blank>" + dt.Rows[i]["biao_ti"].ToString() + "</a></div><div class=\"h_t_y_h_lie2\">" + dt.Rows[i]["fa_bu_shi_jian"].ToString() + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('si_fa_jian_ding.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"si_fa_jian_ding.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "\" target=\"_blank\"> 修改 </a></div></div>";
+            xinwenbiao = xinwenbiao + "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../si_fa/n" + dt.Rows[i]["id"].ToString() + "/ target=_blank>" + dt.Rows[i]["biao_ti"].ToString() + "</a></div><div class=\"h_t_y_h_lie2\">" + dt.Rows[i]["fa_bu_shi_jian"].ToString() + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('si_fa_jian_ding.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "&ling_pai=" + ling_pai() + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"si_fa_jian_ding.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "\" target=\"_blank\"> 修改 </a></div></div>";
         }
         if (zongshu > mei_rizhuying_shiisheng_jishu)
         {
@@ -180,7 +181,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
     public void jin_tai_sheng_cheng(string xin_xi_id, string biao_ti, string nei_rong, string mu_lu)
     {
         //动态生成信息页面
-        pageStr = fo.readOneFile("\\mo_ban\\", "tou.html");
+        string pageStr = fo.readOneFile("\\mo_ban\\", "tou.html");   //静态页用自己的字符串，不动后台页面的 pageStr
         pageStr = pageStr + fo.readOneFile("\\mo_ban\\wen_zhang\\", "wen_zhang.html");
         pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html"); 
         string shuoming = huan_yuan_te_shu_fu_hao(nei_rong);

@@ -86,6 +86,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
                 //修改区
 
                 //主要区
+                if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
                 {
                     cha_xun_str = "delete from xin_wen where id = " + Convert.ToInt32(xin_xi_id);
                     global::xin_wen.OleDbHelper.ExecuteCmd(cha_xun_str);
@@ -168,7 +169,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         string str = "";
         string strTarget = "";
         strTarget = Request.QueryString["ye"];
-        int ia = Convert.ToInt32(strTarget);
+        int ia = (strTarget == "") ? 0 : Convert.ToInt32(strTarget);
         if (strTarget == "" || strTarget == null || strTarget == "0")
         {
             strTarget = "1";
@@ -197,7 +198,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         str += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\">标题</div><div class=\"h_t_y_h_lie2\">发布时间</div><div class=\"h_t_y_h_lie3\"> - - </div><div class=\"h_t_y_h_lie4\"> - - </div></div>";
         for (int i = pageStart; i < pageFirst; i++)
         {
-            str += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../xin_wen/n" + dt7.Rows[i]["id"] + "/ target=_blank>" + dt7.Rows[i]["biao_ti"] + "</a></div><div class=\"h_t_y_h_lie2\">" + dt7.Rows[i]["fa_bu_shi_jian"] + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('xin_wen.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"xin_wen.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "\" target=\"_blank\"> 修改 </a></div></div>";
+            str += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../xin_wen/n" + dt7.Rows[i]["id"] + "/ target=_blank>" + dt7.Rows[i]["biao_ti"] + "</a></div><div class=\"h_t_y_h_lie2\">" + dt7.Rows[i]["fa_bu_shi_jian"] + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('xin_wen.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "&ling_pai=" + ling_pai() + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"xin_wen.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "\" target=\"_blank\"> 修改 </a></div></div>";
         }
 
         //开始页大于一时
@@ -221,7 +222,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
     public void jin_tai_sheng_cheng(string xin_xi_id, string biao_ti, string nei_rong, string mu_lu)
     {
         //主要内容部分生成
-        pageStr = fo.readOneFile(@"\mo_ban\", "tou.html");
+        string pageStr = fo.readOneFile(@"\mo_ban\", "tou.html");   //静态页用自己的字符串，不动后台页面的 pageStr
         pageStr += fo.readOneFile(@"\mo_ban\wen_zhang\", "wen_zhang.html");
         pageStr += fo.readOneFile(@"\mo_ban\", "wei.html");
 

@@ -211,7 +211,7 @@ public class tai_er_jin_tai : PublicClass//公共类
 
 
         yeshu = Request.QueryString["ye"];
-        int dao_di_ji_ye = Convert.ToInt32(yeshu); //真正的第几页
+        int dao_di_ji_ye = (yeshu == "") ? 0 : Convert.ToInt32(yeshu); //真正的第几页
 
 
         if (yeshu == "" || yeshu == null || yeshu == "0")//如果页数为空 或 等于0
@@ -397,7 +397,7 @@ public class tai_er_jin_tai : PublicClass//公共类
             }
 
 
-            if (Input_di_ji_ye < sun_fa)
+            if (Input_di_ji_ye <= sun_fa)
             {
 
                 fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", sun_fa.ToString()) + "\">最后一页</a></span> ";
@@ -460,7 +460,7 @@ public class tai_er_jin_tai : PublicClass//公共类
 
                 }
 
-                if (jian_qu >= sun_fa)
+                if (jian_qu >= sun_fa || i == 11) //停在最后显示的页码上
                 {
                     break;
                 }

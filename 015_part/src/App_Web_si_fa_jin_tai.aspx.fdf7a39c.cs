@@ -103,7 +103,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
         string str_jie_guo_ex = "";
         string sql_xin_xi_lie_biao_ex = "";
         string di_ji_ye_str = base.Request.QueryString["ye"];
-        int di_ji_ye_int = System.Convert.ToInt32(di_ji_ye_str);
+        int di_ji_ye_int = (di_ji_ye_str == "") ? 0 : System.Convert.ToInt32(di_ji_ye_str);
         if ( ( (di_ji_ye_str == "" )  
                     || ( (di_ji_ye_str == null )  
                     || (di_ji_ye_str == "0" ) ) ) ) {
@@ -206,7 +206,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                                     (ji_shu_qi + "</a></span> "))))));
                 ji_shu_qi = (ji_shu_qi + 1);
             }
-            if ( (ji_shu_qi < zong_ye_shu) ) {
+            if ( (ji_shu_qi <= zong_ye_shu) ) {
                 fen_ye_str = (fen_ye_str + ("<span class=fen_yea><a href=\"" + ( 
                     url.Replace("{$di_ji_ye}", zong_ye_shu.ToString()) + "\">最后一页</a></span> ")));
             }
@@ -252,7 +252,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                                     (System.Convert.ToString(int_shang_yi_ye) + "</a></span> ")))))));
                     }
                 }
-                if ( (int_shang_yi_ye >= zong_ye_shu) ) {
+                if ( (int_shang_yi_ye >= zong_ye_shu) || (yu_kong == 11) ) {
                     break;
                 }
                 int_shang_yi_ye = (int_shang_yi_ye + 1);

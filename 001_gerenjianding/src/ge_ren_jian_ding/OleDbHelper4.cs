@@ -3,7 +3,7 @@ using System;
 namespace ge_ren_jian_ding
 {
     /// <summary>
-    /// Static helper for this section's database; all callers share one connection and command.
+    /// Static helper for this section's database; each request thread has its own connection and command.
     /// </summary>
     public class OleDbHelper4
     {
@@ -11,12 +11,12 @@ namespace ge_ren_jian_ding
         /// Built on first use from the current request; any use outside a web request fails here.
         /// </summary>
         static string strConn = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + System.Web.HttpContext.Current.Server.MapPath("~/App_Data/ge_ren_jian_ding.asp");
-        static System.Data.OleDb.OleDbConnection Conn;
-        static System.Data.OleDb.OleDbCommand Cmd;
-        static System.Data.OleDb.OleDbDataAdapter Da;
-        static System.Data.OleDb.OleDbDataReader Dr;
-        static System.Data.DataSet Ds;
-        static System.Data.DataTable Dt;
+        [ThreadStatic] static System.Data.OleDb.OleDbConnection Conn;
+        [ThreadStatic] static System.Data.OleDb.OleDbCommand Cmd;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataAdapter Da;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataReader Dr;
+        [ThreadStatic] static System.Data.DataSet Ds;
+        [ThreadStatic] static System.Data.DataTable Dt;
         public OleDbHelper4()
         {        
         }
@@ -25,7 +25,7 @@ namespace ge_ren_jian_ding
         /// </summary>
         public static void Open()
         {
-            // Replacing the shared objects on every call orphans any connection an earlier reader
+            // Replacing this thread's objects on every call orphans any connection an earlier reader
             // still uses.
             Conn = new System.Data.OleDb.OleDbConnection();
             Cmd = new System.Data.OleDb.OleDbCommand();
@@ -93,6 +93,7 @@ namespace ge_ren_jian_ding
             }
             catch (Exception ee)
             {
+                Close();
                 throw new Exception(ee.Message, ee);
             }            
         }

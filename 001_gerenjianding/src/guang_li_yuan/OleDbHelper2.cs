@@ -3,8 +3,8 @@ using System;
 namespace guang_li_yuan
 {
     /// <summary>
-    /// Static helper over one Access database; every member is static, so all callers in the
-    /// process share one connection and command at a time.
+    /// Static helper over one Access database; every member is static, and each request thread
+    /// has its own connection and command ([ThreadStatic]).
     /// </summary>
     public class OleDbHelper2
     {
@@ -14,12 +14,12 @@ namespace guang_li_yuan
         /// initializer fails.
         /// </summary>
         static string strConn = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + System.Web.HttpContext.Current.Server.MapPath("~/App_Data/guang_li_yuan.asp");
-        static System.Data.OleDb.OleDbConnection Conn;
-        static System.Data.OleDb.OleDbCommand Cmd;
-        static System.Data.OleDb.OleDbDataAdapter Da;
-        static System.Data.OleDb.OleDbDataReader Dr;
-        static System.Data.DataSet Ds;
-        static System.Data.DataTable Dt;
+        [ThreadStatic] static System.Data.OleDb.OleDbConnection Conn;
+        [ThreadStatic] static System.Data.OleDb.OleDbCommand Cmd;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataAdapter Da;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataReader Dr;
+        [ThreadStatic] static System.Data.DataSet Ds;
+        [ThreadStatic] static System.Data.DataTable Dt;
         public OleDbHelper2()
         {        
         }
@@ -28,7 +28,7 @@ namespace guang_li_yuan
         /// </summary>
         public static void Open()
         {
-            // A new connection and command replace the shared ones on every call, so a reader
+            // A new connection and command replace this thread's ones on every call, so a reader
             // still open from an earlier call loses its handle here and Close then only closes the
             // newest connection.
             Conn = new System.Data.OleDb.OleDbConnection();
@@ -98,6 +98,7 @@ namespace guang_li_yuan
             }
             catch (Exception ee)
             {
+                Close();
                 throw new Exception(ee.Message, ee);
             }
         }

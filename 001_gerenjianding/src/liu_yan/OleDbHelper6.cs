@@ -3,8 +3,8 @@ using System;
 namespace liu_yan
 {
     /// <summary>
-    /// Static helper for this database; one shared connection and command serve all callers, so
-    /// calls must not overlap.
+    /// Static helper for this database; each request thread has its own connection and command,
+    /// so calls on one thread must not overlap.
     /// </summary>
     public class OleDbHelper6
     {
@@ -13,12 +13,12 @@ namespace liu_yan
         /// request.
         /// </summary>
         static string strConn = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + System.Web.HttpContext.Current.Server.MapPath("~/App_Data/liu_yan.asp");
-        static System.Data.OleDb.OleDbConnection Conn;
-        static System.Data.OleDb.OleDbCommand Cmd;
-        static System.Data.OleDb.OleDbDataAdapter Da;
-        static System.Data.OleDb.OleDbDataReader Dr;
-        static System.Data.DataSet Ds;
-        static System.Data.DataTable Dt;
+        [ThreadStatic] static System.Data.OleDb.OleDbConnection Conn;
+        [ThreadStatic] static System.Data.OleDb.OleDbCommand Cmd;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataAdapter Da;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataReader Dr;
+        [ThreadStatic] static System.Data.DataSet Ds;
+        [ThreadStatic] static System.Data.DataTable Dt;
         public OleDbHelper6()
         {        
         }
@@ -27,7 +27,7 @@ namespace liu_yan
         /// </summary>
         public static void Open()
         {
-            // Each call replaces the shared connection, so an earlier reader's connection is no
+            // Each call replaces this thread's connection, so an earlier reader's connection is no
             // longer reachable through Close.
             Conn = new System.Data.OleDb.OleDbConnection();
             Cmd = new System.Data.OleDb.OleDbCommand();
@@ -92,6 +92,7 @@ namespace liu_yan
             }
             catch (Exception ee)
             {
+                Close();
                 throw new Exception(ee.Message, ee);
             }
         }

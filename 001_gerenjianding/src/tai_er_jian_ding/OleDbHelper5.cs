@@ -13,12 +13,12 @@ namespace tai_er_jian_ding
         /// request fails.
         /// </summary>
         static string strConn = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + System.Web.HttpContext.Current.Server.MapPath("~/App_Data/tai_er_jian_ding.asp");
-        static System.Data.OleDb.OleDbConnection Conn;
-        static System.Data.OleDb.OleDbCommand Cmd;
-        static System.Data.OleDb.OleDbDataAdapter Da;
-        static System.Data.OleDb.OleDbDataReader Dr;
-        static System.Data.DataSet Ds;
-        static System.Data.DataTable Dt;
+        [ThreadStatic] static System.Data.OleDb.OleDbConnection Conn;
+        [ThreadStatic] static System.Data.OleDb.OleDbCommand Cmd;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataAdapter Da;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataReader Dr;
+        [ThreadStatic] static System.Data.DataSet Ds;
+        [ThreadStatic] static System.Data.DataTable Dt;
         public OleDbHelper5()
         {        
         }
@@ -27,7 +27,7 @@ namespace tai_er_jian_ding
         /// </summary>
         public static void Open()
         {
-            // New objects on every call overwrite the shared ones; only the newest connection can
+            // New objects on every call overwrite this thread's ones; only the newest connection can
             // be closed later.
             Conn = new System.Data.OleDb.OleDbConnection();
             Cmd = new System.Data.OleDb.OleDbCommand();
@@ -94,6 +94,7 @@ namespace tai_er_jian_ding
             }
             catch (Exception ee)
             {
+                Close();
                 throw new Exception(ee.Message, ee);
             }            
         }

@@ -3,16 +3,16 @@ using System;
 namespace xin_wen
 {
     /// <summary>
-    /// Static helper for this section's database; all callers share one connection and command.
+    /// Static helper for this section's database; each request thread has its own connection and command.
     /// </summary>
     public class OleDbHelper
     {
         static string strConn = "Provider=Microsoft.Jet.OleDb.4.0;Data Source=" + System.Web.HttpContext.Current.Server.MapPath("~/App_Data/xin_wen.asp");
-        static System.Data.OleDb.OleDbConnection Conn;
-        static System.Data.OleDb.OleDbCommand Cmd;
-        static System.Data.OleDb.OleDbDataAdapter Da;
-        static System.Data.OleDb.OleDbDataReader Dr;
-        static System.Data.DataSet Ds;
+        [ThreadStatic] static System.Data.OleDb.OleDbConnection Conn;
+        [ThreadStatic] static System.Data.OleDb.OleDbCommand Cmd;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataAdapter Da;
+        [ThreadStatic] static System.Data.OleDb.OleDbDataReader Dr;
+        [ThreadStatic] static System.Data.DataSet Ds;
         /// <summary>
         /// 打开数据库
         /// </summary>
@@ -76,6 +76,7 @@ namespace xin_wen
             }
             catch (Exception ee)
             {
+                Close();
                 throw new Exception(ee.Message, ee);
             }
         }
