@@ -31,6 +31,12 @@ public class PublicClass : System.Web.UI.Page
         return Session["ling_pai"].ToString();
     }
 
+    //请求带的令牌是不是本会话的
+    public bool ling_pai_dui()
+    {
+        return Request.QueryString["ling_pai"] == ling_pai();
+    }
+
     //还原特殊符号：&#39; 还原为 '，&quot; 还原为 "
     public string huan_yuan_te_shu_fu_hao(string zi_fu)
     {

@@ -95,7 +95,7 @@ public partial class admin_ge_ren_jian_ding : PublicClass
             //删除信息
             case "shang_chu_xin_xi":
                 {
-                    if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
+                    if (!ling_pai_dui()) { break; }  //删除链接要带本会话的令牌
                     sql = "delete from ge_ren_jian_ding where id = " + id;
                     OleDbHelper4.ExecuteCmd(sql);
                     OleDbHelper4.Close();

@@ -48,7 +48,7 @@ public partial class admin_liu_yan : PublicClass
                 // Only a value that parses as an integer reaches the delete statement, so the SQL
                 // text gets a number and nothing else from the query string; the link must carry
                 // this session's ling_pai.
-                if (int.TryParse(shang_chu_xin_xi_id, out shang_chu_id) && Request.QueryString["ling_pai"] == ling_pai())
+                if (int.TryParse(shang_chu_xin_xi_id, out shang_chu_id) && ling_pai_dui())
                 {
                     yuanyin = "delete from liu_yan where id = " + shang_chu_id;
                     OleDbHelper6.ExecuteCmd(yuanyin);

@@ -61,7 +61,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
                 break;
             case "shang_chu_xin_xi":
                 //删除信息
-                if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
+                if (!ling_pai_dui()) { break; }  //删除链接要带本会话的令牌
                 sql = "delete from si_fa_jian_ding where id = " + xin_xi_id;
                 OleDbHelper3.ExecuteCmd(sql);
                 OleDbHelper3.Close();

@@ -86,7 +86,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
                 //修改区
 
                 //主要区
-                if (Request.QueryString["ling_pai"] != ling_pai()) { break; }  //删除链接要带本会话的令牌
+                if (!ling_pai_dui()) { break; }  //删除链接要带本会话的令牌
                 {
                     cha_xun_str = "delete from xin_wen where id = " + Convert.ToInt32(xin_xi_id);
                     global::xin_wen.OleDbHelper.ExecuteCmd(cha_xun_str);
