@@ -8,22 +8,6 @@ using System.Web.UI.HtmlControls;
 
 public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresSessionState
 {
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-
-    protected global::System.Web.HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
-
     /// <summary>
     /// Returns either a meta-refresh back to the referring page (after a submit attempt) or the
     /// full contact page. Every submit path returns early, so the page is only built when xing_wei

@@ -1,16 +1,4 @@
 public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessionState {
-    protected System.Web.Profile.DefaultProfile Profile {
-        get {
-            return (System.Web.Profile.DefaultProfile)(this.Context.Profile);
-        }
-    }
-    
-    protected System.Web.HttpApplication ApplicationInstance {
-        get {
-            return this.Context.ApplicationInstance;
-        }
-    }
-    
     private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     
     private string pageStr = string.Empty;

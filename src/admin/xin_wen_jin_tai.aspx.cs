@@ -1,21 +1,5 @@
 using System;
 public class xin_wen_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessionState {
-    protected System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-        }
-    }
-    
-    protected System.Web.HttpApplication ApplicationInstance
-    {
-        get
-        {
-            return this.Context.ApplicationInstance;
-        }
-    }
-
     public string xin_wen_jin_tai2() {
         
  if (deng_lu_zhuang_tai("hou_tai") != "已登陆")
