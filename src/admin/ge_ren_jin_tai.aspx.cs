@@ -10,11 +10,8 @@ using System.Data.OleDb;
 
 public partial class ge_ren_jin_tai : PublicClass
 {
-    #region
     private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
     private string pageStr = string.Empty;//用于获取输出的页面数据
-
-    #endregion
     /// <summary>
     /// 个人鉴定列表页静态生成，每次生成一页
     /// </summary>
@@ -34,17 +31,15 @@ public partial class ge_ren_jin_tai : PublicClass
         pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html");
         string biao_ti = "个人鉴定相关文章";
 
-        string mei_ye_shu_dong_tai_hz = "";
-        
-        string __sql_tou = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
+        string sql_tou = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
 
               
-        OleDbDataReader myReader2 = guang_li_yuan.OleDbHelper2.GetDataReader(__sql_tou);
+        OleDbDataReader myReader2 = guang_li_yuan.OleDbHelper2.GetDataReader(sql_tou);
         // Only the first row, id = 1, supplies the site-wide contact details.
         myReader2.Read();
 
-        string zhong_lei_ming = huan_yuan_te_shu_fu_hao(myReader2["gong_si_qu_yu"].ToString());
-        pageStr = pageStr.Replace("{$gong_si_qu_yu}", zhong_lei_ming);
+        string gong_si_qu_yu = huan_yuan_te_shu_fu_hao(myReader2["gong_si_qu_yu"].ToString());
+        pageStr = pageStr.Replace("{$gong_si_qu_yu}", gong_si_qu_yu);
        
         pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(myReader2["lian_xi_ren"].ToString()));
         pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(myReader2["di_zhi"].ToString()));
@@ -77,19 +72,19 @@ public partial class ge_ren_jin_tai : PublicClass
 
         OleDbDataReader ob2 = guang_li_yuan.OleDbHelper2.GetDataReader(cx2);
 
-        string ding_bu_dao_hang5 = "";
+        string ding_bu_dao_hang = "";
 
         while (ob2.Read())
         {
-            ding_bu_dao_hang5 = ding_bu_dao_hang5
+            ding_bu_dao_hang = ding_bu_dao_hang
                 + "<div class=\"ding_dao_hang1\"><a href=\"../../dbdh" + ob2["id"].ToString() + "/" + "\">" + ob2["xiang_mu_ming"].ToString()
                 + "</a></div><div class=\"ding_dao_hang2\"></div>";
         }
         ob2.Close(); ob2.Dispose();
         guang_li_yuan.OleDbHelper2.Close();
-        pageStr = pageStr.Replace("{$ding_bu_dao_hang}", ding_bu_dao_hang5);
+        pageStr = pageStr.Replace("{$ding_bu_dao_hang}", ding_bu_dao_hang);
 
-        string dang_qian_wei_zhi = "您所处的位置：<a href=\"../../\" >首页</a> → " + zhong_lei_ming + biao_ti;
+        string dang_qian_wei_zhi = "您所处的位置：<a href=\"../../\" >首页</a> → " + gong_si_qu_yu + biao_ti;
 
         pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", dang_qian_wei_zhi);
 
@@ -111,15 +106,13 @@ public partial class ge_ren_jin_tai : PublicClass
         guang_li_yuan.OleDbHelper2.Close();
         pageStr = pageStr.Replace("{$quan_wei_ren_zheng}", quan_wei_ren_zheng);
 
-        pageStr = pageStr.Replace("{$xin_xi_lie_biao_shang_biao_ti}", zhong_lei_ming + biao_ti);
+        pageStr = pageStr.Replace("{$xin_xi_lie_biao_shang_biao_ti}", gong_si_qu_yu + biao_ti);
         pageStr = pageStr.Replace("{$wen_zi_link_hang}", "");
         pageStr = pageStr.Replace("{$tu_pian_link_hang}", "");
 
         // The page placeholder in the URL is replaced by fen_ye_lan2 with each page number.
         pageStr = pageStr.Replace("{$xin_xi_lie_biao}", xin_xi_lie_biao_fen_ye("", "/ge_ren/y{$di_ji_ye}/"));
 
-        pageStr = pageStr + mei_ye_shu_dong_tai_hz;
-        
       
 
         pageStr = pageStr + fang_dao_ban("no");
@@ -129,10 +122,10 @@ public partial class ge_ren_jin_tai : PublicClass
         string di_ji_ye_str = Request.QueryString["ye"];
         // Page 1 is written to \ge_ren\, and any other page to \ge_ren\yN\. These folders match
         // the links built by the pager.
-        string mulu_ywml = "\\ge_ren\\"; 
+        string mu_lu = "\\ge_ren\\"; 
         if ((di_ji_ye_str != "") && (di_ji_ye_str != null) && (di_ji_ye_str != "1"))
         {
-            mulu_ywml = "\\ge_ren\\y" + di_ji_ye_str + "\\";
+            mu_lu = "\\ge_ren\\y" + di_ji_ye_str + "\\";
         }
         else
         {
@@ -141,7 +134,7 @@ public partial class ge_ren_jin_tai : PublicClass
            
 
         }
-        fo.writeOneFile(mulu_ywml, "Default.html", pageStr);
+        fo.writeOneFile(mu_lu, "Default.html", pageStr);
        
 
         // The visitor sees only the build status, not the generated HTML, which has already been
@@ -175,21 +168,21 @@ public partial class ge_ren_jin_tai : PublicClass
 
         // The top 666 cap limits the list to 27 pages, because 666/25 = 26.64, which rounds up.
         a_sql = "select top 666 id,biao_ti,fa_bu_shi_jian from [ge_ren_jian_ding] " + cha_xun_tiao_jian + " order by id desc";
-        DataTable myReader = ge_ren_jian_ding.OleDbHelper4.GetDataSet(a_sql).Tables[0];
-        int zong_tiao_shu = myReader.Rows.Count;
-        int if_sanshu;
-        if (qi_shi_tiao_shu + mei_ye_tiao_shu > myReader.Rows.Count)
-        { if_sanshu = myReader.Rows.Count; }
+        DataTable dt = ge_ren_jian_ding.OleDbHelper4.GetDataSet(a_sql).Tables[0];
+        int zong_tiao_shu = dt.Rows.Count;
+        int jie_shu_tiao_shu;
+        if (qi_shi_tiao_shu + mei_ye_tiao_shu > dt.Rows.Count)
+        { jie_shu_tiao_shu = dt.Rows.Count; }
         else
         {
-            if_sanshu = qi_shi_tiao_shu + mei_ye_tiao_shu;
+            jie_shu_tiao_shu = qi_shi_tiao_shu + mei_ye_tiao_shu;
         }
-        for (int j = qi_shi_tiao_shu; j < if_sanshu; j++)
+        for (int j = qi_shi_tiao_shu; j < jie_shu_tiao_shu; j++)
         {
             neirong = neirong
-                + "<div class=\"y_l_b_x_zuo\"><a href=../../ge_ren/n" + myReader.Rows[j]["id"].ToString() + "/"
-                + " target=_blank>" + ti_qu_zi_fu(myReader.Rows[j]["biao_ti"].ToString(), 25) + "</a></div><div class=\"y_l_b_x_yuo\">"
-                + myReader.Rows[j]["fa_bu_shi_jian"].ToString() + "</div>";
+                + "<div class=\"y_l_b_x_zuo\"><a href=../../ge_ren/n" + dt.Rows[j]["id"].ToString() + "/"
+                + " target=_blank>" + ti_qu_zi_fu(dt.Rows[j]["biao_ti"].ToString(), 25) + "</a></div><div class=\"y_l_b_x_yuo\">"
+                + dt.Rows[j]["fa_bu_shi_jian"].ToString() + "</div>";
         }
 
         //分页方式 ,每页固定25条内容
@@ -202,7 +195,7 @@ public partial class ge_ren_jin_tai : PublicClass
 
         //关闭数据库
 
-        myReader.Dispose();
+        dt.Dispose();
         ge_ren_jian_ding.OleDbHelper4.Close();
 
         return neirong;
@@ -222,21 +215,21 @@ public partial class ge_ren_jin_tai : PublicClass
         // This must use the same query and 25-per-page size as xin_xi_lie_biao_fen_ye. Otherwise
         // the reload chain would stop at a different page than the pagination links show.
         a_sql = "select top 666 id,biao_ti,fa_bu_shi_jian from [ge_ren_jian_ding] " + cha_xun_tiao_jian + " order by id desc";
-        DataTable myReader = ge_ren_jian_ding.OleDbHelper4.GetDataSet(a_sql).Tables[0];
-        int zong_tiao_shu = myReader.Rows.Count;
+        DataTable dt = ge_ren_jian_ding.OleDbHelper4.GetDataSet(a_sql).Tables[0];
+        int zong_tiao_shu = dt.Rows.Count;
 
         int mei_ye_tiao_shu = 25;
         int dao_di_ji_ye = Convert.ToInt32(dao_di_ji_ye_le);
         // Ceiling division gives the total page count. For example, 60 rows make 60/25 = 2, and
         // since 2.4 > 2 the count rises to 3 pages.
         int zong_ye_mian = zong_tiao_shu / mei_ye_tiao_shu;
-        double if_youcu = Convert.ToDouble(zong_tiao_shu) / Convert.ToDouble(mei_ye_tiao_shu);
-        if (if_youcu > Convert.ToDouble(zong_ye_mian))
+        double shang = Convert.ToDouble(zong_tiao_shu) / Convert.ToDouble(mei_ye_tiao_shu);
+        if (shang > Convert.ToDouble(zong_ye_mian))
         {
             zong_ye_mian = zong_ye_mian + 1;
         }
 
-        myReader.Dispose();
+        dt.Dispose();
         ge_ren_jian_ding.OleDbHelper4.Close();
         // While pages remain, the returned fragment reloads the page after 1 second with ?ye set
         // to the next number, which builds the next file. The last page returns only the finished
@@ -264,8 +257,8 @@ public partial class ge_ren_jin_tai : PublicClass
         int di_jiye = di_ji_ye;
         // This is the same ceiling division used in xia_yi_ye. For example, 51 rows make 3 pages.
         int zong_yeshu = zong_tiao_shu / mei_ye_tiao_shu;
-        double if_youcu = Convert.ToDouble(zong_tiao_shu) / Convert.ToDouble(mei_ye_tiao_shu);
-        if (if_youcu > Convert.ToDouble(zong_yeshu))
+        double shang = Convert.ToDouble(zong_tiao_shu) / Convert.ToDouble(mei_ye_tiao_shu);
+        if (shang > Convert.ToDouble(zong_yeshu))
         {
             zong_yeshu = zong_yeshu + 1;
         }

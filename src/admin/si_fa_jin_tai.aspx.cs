@@ -74,9 +74,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
         this.pageStr = (this.pageStr + base.fang_dao_ban("no"));
         string di_ji_ye_le = base.Request.QueryString["ye"];
         string page_url_str = "\\si_fa\\";
-        if ( ( ( ( (di_ji_ye_le != "" )  
-                    && ( (di_ji_ye_le != null )  
-                    && (di_ji_ye_le != "1" ) ) ) ) ) ) {
+        if (di_ji_ye_le != "" && di_ji_ye_le != null && di_ji_ye_le != "1") {
             page_url_str = ("\\si_fa\\y" + (di_ji_ye_le + "\\"));
         }
         else {
@@ -88,36 +86,32 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
     }
     
     public string xin_xi_lie_biao_fen_ye(string cha_xun_tiao_jian, string fen_ye_url) {
-        string str_jie_guo_ex = "";
-        string sql_xin_xi_lie_biao_ex = "";
+        string str_jie_guo = "";
+        string sql = "";
         string di_ji_ye_str = base.Request.QueryString["ye"];
         int di_ji_ye_int = (di_ji_ye_str == "") ? 0 : System.Convert.ToInt32(di_ji_ye_str);
-        if ( ( (di_ji_ye_str == "" )  
-                    || ( (di_ji_ye_str == null )  
-                    || (di_ji_ye_str == "0" ) ) ) ) {
+        if (di_ji_ye_str == "" || di_ji_ye_str == null || di_ji_ye_str == "0") {
             di_ji_ye_str = "1";
         }
         int di_ji_ye = System.Convert.ToInt32(di_ji_ye_str);
         int mei_ye_tiao_shu = 25;
         int start_tiao_shu = ((di_ji_ye - 1) * mei_ye_tiao_shu);
-        sql_xin_xi_lie_biao_ex = ( 
+        sql = ( 
                     "select top 666 id,biao_ti,fa_bu_shi_jian from [si_fa_jian_ding] " + (cha_xun_tiao_jian + " order by id desc"));
         System.Data.DataTable dt;
-        dt = si_fa_jian_ding.OleDbHelper3.GetDataSet(sql_xin_xi_lie_biao_ex).Tables[0];
+        dt = si_fa_jian_ding.OleDbHelper3.GetDataSet(sql).Tables[0];
         int dt_count = dt.Rows.Count;
         int tiao_shu_fan_wei;
-        if ( ( ( ( (start_tiao_shu + mei_ye_tiao_shu ) <= dt.Rows.Count ) )  
-                    && ( (start_tiao_shu + mei_ye_tiao_shu ) <= dt.Rows.Count) ) ) {
+        if ((start_tiao_shu + mei_ye_tiao_shu) <= dt.Rows.Count) {
             tiao_shu_fan_wei = (start_tiao_shu + mei_ye_tiao_shu);
         }
         else {
             tiao_shu_fan_wei = dt.Rows.Count;
         }
-        str_jie_guo_ex = (str_jie_guo_ex + "");
         for (
         int kai_shi_dian = start_tiao_shu; (kai_shi_dian < tiao_shu_fan_wei); kai_shi_dian = (kai_shi_dian + 1)) {
-            str_jie_guo_ex = ( 
-                        str_jie_guo_ex + ( 
+            str_jie_guo = ( 
+                        str_jie_guo + ( 
                             "<div class=\"y_l_b_x_zuo\"><a href=../../si_fa/n" + (dt.Rows[kai_shi_dian]["id"].ToString() + ( 
                             ("/ target=_blank>" + ( 
                             (base.ti_qu_zi_fu(dt.Rows[kai_shi_dian]["biao_ti"].ToString(), 25) + ( 
@@ -125,36 +119,35 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                             (dt.Rows[kai_shi_dian]["fa_bu_shi_jian"].ToString() + "</div>")))))))))));
         }
         if ( (dt_count > mei_ye_tiao_shu) ) {
-            str_jie_guo_ex = (str_jie_guo_ex + "<div class=\"y_l_b_x_fen_ye\">");
-            str_jie_guo_ex = (str_jie_guo_ex + this.fen_ye_lan2(di_ji_ye_int, mei_ye_tiao_shu, dt_count, fen_ye_url));
-            str_jie_guo_ex = (str_jie_guo_ex + "</div>");
+            str_jie_guo = (str_jie_guo + "<div class=\"y_l_b_x_fen_ye\">");
+            str_jie_guo = (str_jie_guo + this.fen_ye_lan2(di_ji_ye_int, mei_ye_tiao_shu, dt_count, fen_ye_url));
+            str_jie_guo = (str_jie_guo + "</div>");
         }
         dt.Dispose();
         si_fa_jian_ding.OleDbHelper3.Close();
-        return str_jie_guo_ex;
+        return str_jie_guo;
     }
     
     public string xia_yi_ye(string dao_di_ji_ye_le) {
-        string sql_xin_xi_lie_biao_ex = "";
-        string pageStr_ex = "";
-        string where_tiao_jian_2222 = "";
-        string where_tiao_jian = where_tiao_jian_2222;
-        sql_xin_xi_lie_biao_ex = ( 
+        string sql = "";
+        string fan_hui_zhi = "";
+        string where_tiao_jian = "";
+        sql = ( 
                     "select top 666 id,biao_ti,fa_bu_shi_jian from [si_fa_jian_ding] " + (where_tiao_jian + " order by id desc"));
         System.Data.DataTable dt;
-        dt = si_fa_jian_ding.OleDbHelper3.GetDataSet(sql_xin_xi_lie_biao_ex).Tables[0];
-        string dt_count = dt.Rows.Count.ToString();
+        dt = si_fa_jian_ding.OleDbHelper3.GetDataSet(sql).Tables[0];
+        int dt_count = dt.Rows.Count;
         int mei_ye_tiao_shu = 25;
         int di_ji_ye = System.Convert.ToInt32(dao_di_ji_ye_le);
-        int zong_ye_shu = (System.Convert.ToInt32(dt_count) / mei_ye_tiao_shu);
-        double zong_shu_ye = (((double)(System.Convert.ToInt32(dt_count))) / ((double)(mei_ye_tiao_shu)));
+        int zong_ye_shu = (dt_count / mei_ye_tiao_shu);
+        double zong_shu_ye = ((double)dt_count / mei_ye_tiao_shu);
         if ( (zong_shu_ye > ((double)(zong_ye_shu))) ) {
             zong_ye_shu = (zong_ye_shu + 1);
         }
         dt.Dispose();
         si_fa_jian_ding.OleDbHelper3.Close();
         if ( (di_ji_ye < zong_ye_shu) ) {
-            pageStr_ex = ( 
+            fan_hui_zhi = ( 
                 "<div class=\"jin_tai_sheng_cheng\">第 " + ( 
                     dao_di_ji_ye_le + ( 
                     " 页生成 成功  <meta http-equiv=\"refresh\" content=\"1;URL=?ye=" + ( 
@@ -162,9 +155,9 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                     "\"><script language=\"JavaScript\">function myrefresh(){window.location.reload();}setTimeout(\'myrefresh()\',5000);</script></div>"))))));
         }
         else {
-            pageStr_ex = "<div class=\"jin_tai_sheng_cheng\">生成完毕</div>";
+            fan_hui_zhi = "<div class=\"jin_tai_sheng_cheng\">生成完毕</div>";
         }
-        return pageStr_ex;
+        return fan_hui_zhi;
     }
     
     public string fen_ye_lan2(int di_ji_ye, int mei_ye_tiao_shu, int zong_tiao_shu, string url) {
@@ -182,14 +175,14 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
             }
             ji_shu_qi = 2;
             for (
-            int yu_kong = 0; (yu_kong < 9); yu_kong = (yu_kong + 1)) {
+            int i = 0; (i < 9); i = (i + 1)) {
                 if ( (ji_shu_qi > zong_ye_shu) ) {
                     break;
                 }
                 fen_ye_str = ( 
                             fen_ye_str + ( 
                                 "<span class=fen_yea><a href=\"" + ( 
-                                    url.Replace("{$di_ji_ye}", System.Convert.ToString((yu_kong + 2)))).ToString() + ( 
+                                    url.Replace("{$di_ji_ye}", System.Convert.ToString((i + 2)))) + ( 
                                     ("\">" + ( 
                                     (ji_shu_qi + "</a></span> "))))));
                 ji_shu_qi = (ji_shu_qi + 1);
@@ -203,8 +196,8 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
             int int_shang_yi_ye = 0;
             ji_shu_qi = (ji_shu_qi - 1);
             for (
-            int yu_kong = 1; (yu_kong < 9); yu_kong = (yu_kong + 1)) {
-                int_shang_yi_ye = (ji_shu_qi - yu_kong);
+            int i = 1; (i < 9); i = (i + 1)) {
+                int_shang_yi_ye = (ji_shu_qi - i);
                 if ( (int_shang_yi_ye < 1) ) {
                     int_shang_yi_ye = 1;
                     break;
@@ -215,7 +208,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                     url.Replace("y{$di_ji_ye}/", "") + "\">第一页</a></span> ")));
             }
             for (
-            int yu_kong = 0; (yu_kong < 12); yu_kong = (yu_kong + 1)) {
+            int i = 0; (i < 12); i = (i + 1)) {
                 if ( ((int_shang_yi_ye - 1) == ji_shu_qi) ) {
                     fen_ye_str = ( 
                         fen_ye_str + ( 
@@ -240,7 +233,7 @@ public class si_fa_jin_tai : PublicClass, System.Web.SessionState.IRequiresSessi
                                     (System.Convert.ToString(int_shang_yi_ye) + "</a></span> ")))))));
                     }
                 }
-                if ( (int_shang_yi_ye >= zong_ye_shu) || (yu_kong == 11) ) {
+                if ( (int_shang_yi_ye >= zong_ye_shu) || (i == 11) ) {
                     break;
                 }
                 int_shang_yi_ye = (int_shang_yi_ye + 1);

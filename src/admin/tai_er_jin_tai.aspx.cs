@@ -27,7 +27,7 @@ public class tai_er_jin_tai : PublicClass//公共类
     public string tai_er_jin_tai2()
     {
 
-        #region **10 AppCode 后台登陆=检查 （后台要有，前台可有可无）
+        #region 后台登陆=检查 （后台要有，前台可有可无）
 
         if (deng_lu_zhuang_tai("hou_tai") != "已登陆")
         {
@@ -37,7 +37,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **1.1 载入头 尾 内容
+        #region 载入头 尾 内容
 
         pageStr = fo.readOneFile("\\mo_ban\\", "tou.html");
         pageStr = pageStr + fo.readOneFile("\\mo_ban\\lie_biao\\", "xin_wen_jin_tai.html");
@@ -46,7 +46,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **3.6 *第二个 乱七八糟资料库连接工具 - 数据库填充 正文页 面 代替default.html
+        #region 数据库填充 网站资料
 
         string biao_ti = "胎儿鉴定相关文章";
 
@@ -93,7 +93,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **3.3 *右 - 最下面 顶部导航
+        #region 顶部导航
 
         //数据库填充 上下文 顶部导航开始
         sql = "select id,xiang_mu_ming from [ding_bu_dao_hang]";
@@ -114,7 +114,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **3.4 *中 -小标题 当前位置
+        #region 当前位置
 
         String dang_qian_wei_zhi = "您所处的位置：<a href=\"../../\" >首页</a> → " + gong_si_qu_yu + biao_ti;
 
@@ -123,7 +123,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **3.5 *左上 - 资质认证 代替siteblock.html
+        #region 资质认证
 
         //数据库填充 上下文 资质认证开始
         sql = "select id,xiang_mu_ming,tu_biao from [quan_wei_ren_zheng]";
@@ -144,7 +144,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **3.7 *右 - 中 内容 右 - 中 - 中 信息
+        #region 信息列表
 
         pageStr = pageStr.Replace("{$xin_xi_lie_biao_shang_biao_ti}", gong_si_qu_yu + biao_ti);//信息列标题
 
@@ -155,13 +155,13 @@ public class tai_er_jin_tai : PublicClass//公共类
 
         #endregion
 
-        #region **5 *接下来的事情 新闻 - 云资源.html
+        #region 防盗版标记
 
         pageStr = pageStr + fang_dao_ban("no");
 
         #endregion
 
-        #region **生成静态文件
+        #region 生成静态文件
 
         string dao_di_ji_ye_le = Request.QueryString["ye"];
 
@@ -181,7 +181,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         #endregion
 
 
-        #region **7 *继续下一页面的生成
+        #region 继续下一页面的生成
 
         pageStr = xia_yi_ye(dao_di_ji_ye_le);
 
@@ -205,7 +205,7 @@ public class tai_er_jin_tai : PublicClass//公共类
 
         string aa_biao_ting_sheng_cheng = ""; //转换为标签 
 
-        #region **A 分页 -按页调用
+        #region 分页 -按页调用
 
         string yeshu = ""; //页数
 
@@ -233,7 +233,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         ds = tai_er_jian_ding.OleDbHelper5.GetDataSet(yeshu);
 
 
-        #region **B 简单循环输出
+        #region 简单循环输出
 
         DataTable dt = ds.Tables[0];
         int zong_tiao_shu = dt.Rows.Count; //总条目数
@@ -246,11 +246,6 @@ public class tai_er_jin_tai : PublicClass//公共类
         else
         {
             jie_shu_ji_lu = kai_shi_ji_lu + mei_ye_zui_da; //如果超过1页，则显示最后行=h行数+每页最大显示数
-        }
-
-        if (aa_biao_ting_sheng_cheng == null)
-        {
-            aa_biao_ting_sheng_cheng = "";
         }
 
         for (int i = kai_shi_ji_lu; i < jie_shu_ji_lu; i++)
@@ -301,7 +296,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         string jin_tai_sheng_cheng = ""; //返回值
 
         //查询符合条件的结果集
-        string yeshu = "select top 666 id,biao_ti,fa_bu_shi_jian from [tai_er_jian_ding] " + "" + " order by id desc";
+        string yeshu = "select top 666 id,biao_ti,fa_bu_shi_jian from [tai_er_jian_ding] order by id desc";
 
         System.Data.DataTable dt = tai_er_jian_ding.OleDbHelper5.GetDataSet(yeshu).Tables[0];
 
@@ -356,12 +351,12 @@ public class tai_er_jin_tai : PublicClass//公共类
 
         //**分页算法
         int Input_di_ji_ye = di_ji_ye; //当前第几页
-        int sun_fa = zong_tiao_shu / mei_ye_tiao_shu; //14761 除以 25 取整=590
+        int zong_ye_shu = zong_tiao_shu / mei_ye_tiao_shu; //14761 除以 25 取整=590
         double d = Convert.ToDouble(zong_tiao_shu) / Convert.ToDouble(mei_ye_tiao_shu); //590.44
 
-        if (d > (Convert.ToDouble(sun_fa))) //把取整转换为浮点型 与 浮点型 进行 比较
+        if (d > (Convert.ToDouble(zong_ye_shu))) //把取整转换为浮点型 与 浮点型 进行 比较
         {
-            sun_fa++;
+            zong_ye_shu++;
         }
 
 
@@ -370,7 +365,7 @@ public class tai_er_jin_tai : PublicClass//公共类
         if (Input_di_ji_ye == 0 || Input_di_ji_ye == 1)
         {
 
-            if (sun_fa > 1)
+            if (zong_ye_shu > 1)
             {
                 fen_ye = fen_ye + "<span class=fen_yeb><strong>1</strong></span> ";
 
@@ -381,7 +376,7 @@ public class tai_er_jin_tai : PublicClass//公共类
             for (int i = 0; i < 9; i++)
             {
                 //剩余输出超过总页数，跳出
-                if (Input_di_ji_ye > sun_fa)
+                if (Input_di_ji_ye > zong_ye_shu)
                 {
                     break;
                 }
@@ -397,10 +392,10 @@ public class tai_er_jin_tai : PublicClass//公共类
             }
 
 
-            if (Input_di_ji_ye <= sun_fa)
+            if (Input_di_ji_ye <= zong_ye_shu)
             {
 
-                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", sun_fa.ToString()) + "\">最后一页</a></span> ";
+                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", zong_ye_shu.ToString()) + "\">最后一页</a></span> ";
 
             }
         }
@@ -460,7 +455,7 @@ public class tai_er_jin_tai : PublicClass//公共类
 
                 }
 
-                if (jian_qu >= sun_fa || i == 11) //停在最后显示的页码上
+                if (jian_qu >= zong_ye_shu || i == 11) //停在最后显示的页码上
                 {
                     break;
                 }
@@ -469,10 +464,10 @@ public class tai_er_jin_tai : PublicClass//公共类
             }
 
 
-            if (jian_qu < sun_fa)
+            if (jian_qu < zong_ye_shu)
             {
 
-                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", sun_fa.ToString()) + "\">最后一页</a></span> ";
+                fen_ye = fen_ye + "<span class=fen_yea><a href=\"" + url.Replace("{$di_ji_ye}", zong_ye_shu.ToString()) + "\">最后一页</a></span> ";
             }
 
 

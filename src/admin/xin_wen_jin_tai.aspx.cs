@@ -127,80 +127,78 @@ string 页数 = Request.QueryString["ye"];
 		string xin_xi_lie_biao = "";	
 		string di_ji_ye = "";
 		di_ji_ye = Request.QueryString["ye"];
-		int y2i = (di_ji_ye == "") ? 0 : Convert.ToInt32(di_ji_ye);
+		int di_ji_ye_int = (di_ji_ye == "") ? 0 : Convert.ToInt32(di_ji_ye);
 		if(di_ji_ye == "" || di_ji_ye == null || di_ji_ye == "0"){
 			di_ji_ye = "1";
 		}
-		int y2 = Convert.ToInt32(di_ji_ye);
-		int n2 = 25;
-		int n3 = (y2-1) * n2;
-		string sqm = "select top 666 id,biao_ti,fa_bu_shi_jian from [xin_wen] " + cha_xun_tiao_jian + " order by id desc";
-		System.Data.DataTable ds = xin_wen.OleDbHelper.GetDataSet(sqm).Tables[0];
-		int n4 = ds.Rows.Count;
-		int n5 = 0;
-		if((n3+n2) >ds.Rows.Count){
-			n5 = ds.Rows.Count;
+		int dang_qian_ye = Convert.ToInt32(di_ji_ye);
+		int mei_ye_tiao_shu = 25;
+		int kai_shi_tiao_shu = (dang_qian_ye-1) * mei_ye_tiao_shu;
+		string sql = "select top 666 id,biao_ti,fa_bu_shi_jian from [xin_wen] " + cha_xun_tiao_jian + " order by id desc";
+		System.Data.DataTable dt = xin_wen.OleDbHelper.GetDataSet(sql).Tables[0];
+		int zong_tiao_shu = dt.Rows.Count;
+		int jie_shu_tiao_shu = 0;
+		if((kai_shi_tiao_shu+mei_ye_tiao_shu) >dt.Rows.Count){
+			jie_shu_tiao_shu = dt.Rows.Count;
 		}else{
-			n5 = n3+n2;
+			jie_shu_tiao_shu = kai_shi_tiao_shu+mei_ye_tiao_shu;
 		}
 		
-		if(!(xin_xi_lie_biao is object))
-			xin_xi_lie_biao = "";
         
-		for(int i=n3;i<n5;i++){
+		for(int i=kai_shi_tiao_shu;i<jie_shu_tiao_shu;i++){
 		
 		xin_xi_lie_biao = xin_xi_lie_biao + 
-"<div class=\"y_l_b_x_zuo\"><a href=../../xin_wen/n" + ds.Rows[i]["id"].ToString() + "/ target=_blank>" + ti_qu_zi_fu(ds.Rows[i]["biao_ti"].ToString(),25) + "</a></div><div class=\"y_l_b_x_yuo\">" + ds.Rows[i]["fa_bu_shi_jian"].ToString() + "</div>";
+"<div class=\"y_l_b_x_zuo\"><a href=../../xin_wen/n" + dt.Rows[i]["id"].ToString() + "/ target=_blank>" + ti_qu_zi_fu(dt.Rows[i]["biao_ti"].ToString(),25) + "</a></div><div class=\"y_l_b_x_yuo\">" + dt.Rows[i]["fa_bu_shi_jian"].ToString() + "</div>";
 		
 		}
 		
 		
-		if(n4 > n2){
+		if(zong_tiao_shu > mei_ye_tiao_shu){
 		xin_xi_lie_biao = xin_xi_lie_biao + "<div class=\"y_l_b_x_fen_ye\">";
-		xin_xi_lie_biao = xin_xi_lie_biao + fen_ye_lan2(y2i,n2,n4,fen_ye_url);		
+		xin_xi_lie_biao = xin_xi_lie_biao + fen_ye_lan2(di_ji_ye_int,mei_ye_tiao_shu,zong_tiao_shu,fen_ye_url);		
 		xin_xi_lie_biao = xin_xi_lie_biao + "</div>";
 		}
 		
-		ds.Dispose();
+		dt.Dispose();
 		xin_wen.OleDbHelper.Close();
 		return xin_xi_lie_biao;
 	} 
 	
 	public string xia_yi_ye(string dao_di_ji_ye_le){	
-		string a_tiao_jian = "";
+		string cha_xun_tiao_jian = "";
 		
-		string a_huo_qu_de_zhi = "";		
-		string a_sqm = "select top 666 id,biao_ti,fa_bu_shi_jian from [xin_wen] " + a_tiao_jian + " order by id desc";
-		System.Data.DataTable a_ds = xin_wen.OleDbHelper.GetDataSet(a_sqm).Tables[0];
-		int a_n4 = a_ds.Rows.Count;
-		int a_n5 = 25;
-		int a_y2 = Convert.ToInt32(dao_di_ji_ye_le);
-		int a_n6 = a_n4 / a_n5;
-        double a_n7 = (double)a_n4 / (double)a_n5;
-        if ((double)a_n6 < a_n7)
+		string fan_hui_zhi = "";		
+		string sql = "select top 666 id,biao_ti,fa_bu_shi_jian from [xin_wen] " + cha_xun_tiao_jian + " order by id desc";
+		System.Data.DataTable dt = xin_wen.OleDbHelper.GetDataSet(sql).Tables[0];
+		int zong_tiao_shu = dt.Rows.Count;
+		int mei_ye_tiao_shu = 25;
+		int dao_di_ji_ye = Convert.ToInt32(dao_di_ji_ye_le);
+		int zong_ye_shu = zong_tiao_shu / mei_ye_tiao_shu;
+        double shang = (double)zong_tiao_shu / (double)mei_ye_tiao_shu;
+        if (zong_ye_shu < shang)
         {
-            a_n6 = a_n6 + 1;            
+            zong_ye_shu = zong_ye_shu + 1;            
         }
         
-		a_ds.Dispose();
+		dt.Dispose();
         xin_wen.OleDbHelper.Close();	
 		
-		if (a_y2 < a_n6)
-			a_huo_qu_de_zhi = "<div class=\"jin_tai_sheng_cheng\">第 " + dao_di_ji_ye_le + " 页生成 成功  <meta http-equiv=\"refresh\" content=\"1;URL=?ye=" + (a_y2+1) + "\"><script language=\"JavaScript\">"
+		if (dao_di_ji_ye < zong_ye_shu)
+			fan_hui_zhi = "<div class=\"jin_tai_sheng_cheng\">第 " + dao_di_ji_ye_le + " 页生成 成功  <meta http-equiv=\"refresh\" content=\"1;URL=?ye=" + (dao_di_ji_ye+1) + "\"><script language=\"JavaScript\">"
 			+ "function myrefresh(){window.location.reload();}"
 			+ "setTimeout('myrefresh()',5000);"
 			+ "</script></div>";
 		else
-			a_huo_qu_de_zhi = "<div class=\"jin_tai_sheng_cheng\">生成完毕</div>";
-		return a_huo_qu_de_zhi;
+			fan_hui_zhi = "<div class=\"jin_tai_sheng_cheng\">生成完毕</div>";
+		return fan_hui_zhi;
 	}
 	
 	public string fen_ye_lan2(int di_ji_ye,int mei_ye_tiao_shu,int zong_tiao_shu,string url)
 	{	
 		int ye = di_ji_ye;
 		int zong_ye_shu = zong_tiao_shu / mei_ye_tiao_shu;
-        double n7 = (double)zong_tiao_shu / (double)mei_ye_tiao_shu;
-        if ((double)zong_ye_shu < n7)
+        double shang = (double)zong_tiao_shu / (double)mei_ye_tiao_shu;
+        if (zong_ye_shu < shang)
         {
             zong_ye_shu = zong_ye_shu + 1;			
         }
