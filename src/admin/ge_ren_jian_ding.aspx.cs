@@ -10,8 +10,8 @@ using System.Web.UI.HtmlControls;
 using System.Data.OleDb; //申明数据库类   CMD.ExecuteNonquery执行数据库
 using System.Text.RegularExpressions;
 using DRADERO.Common;
-using OleDbHelper4 = global::ge_ren_jian_ding.OleDbHelper4;
-using OleDbHelper2 = global::guang_li_yuan.OleDbHelper2;
+using ge_ren_jian_ding;
+using guang_li_yuan;
 
 public partial class admin_ge_ren_jian_ding : PublicClass
 {
@@ -120,13 +120,13 @@ public partial class admin_ge_ren_jian_ding : PublicClass
             //提交信息
             case "ti_jiao_ge_ren_jian_ding":
                 {
-                    DateTime NOT = DateTime.Now;
+                    DateTime dt_now = DateTime.Now;
                     sql = "insert into [ge_ren_jian_ding](biao_ti,nei_rong,fa_bu_shi_jian) values('"
                     + zhuan_yi_dan_yin_hao(biao_ti) + "','" +
                     zhuan_yi_dan_yin_hao(nei_rong) + "','" +
-                    NOT.Year + "年" +
-                    NOT.Month + "月" +
-                    NOT.Day + "日')";
+                    dt_now.Year + "年" +
+                    dt_now.Month + "月" +
+                    dt_now.Day + "日')";
 
                     OleDbHelper4.ExecuteCmd(sql);
 
@@ -315,8 +315,8 @@ public partial class admin_ge_ren_jian_ding : PublicClass
         OleDbDataReader reader = OleDbHelper2.GetDataReader(sql);
         reader.Read();
 
-        string g_s_q_y = base.huan_yuan_te_shu_fu_hao(reader["gong_si_qu_yu"].ToString());
-        pageStr = pageStr.Replace("{$gong_si_qu_yu}", g_s_q_y);
+        string gong_si_qu_yu = base.huan_yuan_te_shu_fu_hao(reader["gong_si_qu_yu"].ToString());
+        pageStr = pageStr.Replace("{$gong_si_qu_yu}", gong_si_qu_yu);
         pageStr = pageStr.Replace("{$lian_xi_ren}", base.huan_yuan_te_shu_fu_hao(reader["lian_xi_ren"].ToString()));
         pageStr = pageStr.Replace("{$di_zhi}", base.huan_yuan_te_shu_fu_hao(reader["di_zhi"].ToString()));
         pageStr = pageStr.Replace("{$dian_hua1}", base.huan_yuan_te_shu_fu_hao(reader["dian_hua1"].ToString()));
@@ -326,12 +326,12 @@ public partial class admin_ge_ren_jian_ding : PublicClass
         pageStr = pageStr.Replace("{$you_xiang}", base.huan_yuan_te_shu_fu_hao(reader["you_xiang"].ToString()));
         pageStr = pageStr.Replace("{$bie_an}", base.huan_yuan_te_shu_fu_hao(reader["bie_an"].ToString()));
 
-        string die_r = base.huan_yuan_te_shu_fu_hao(reader["wan_zhan_ming"].ToString());
-        pageStr = pageStr.Replace("{$wan_zhan_ming}", die_r);
+        string wan_zhan_ming = base.huan_yuan_te_shu_fu_hao(reader["wan_zhan_ming"].ToString());
+        pageStr = pageStr.Replace("{$wan_zhan_ming}", wan_zhan_ming);
 
 
         //页面标题 = 文章标题 xxxx，公司简写
-        pageStr = pageStr.Replace("{$biao_ti}", biao_ti + "," + die_r);
+        pageStr = pageStr.Replace("{$biao_ti}", biao_ti + "," + wan_zhan_ming);
 
         pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", base.huan_yuan_te_shu_fu_hao(reader["gong_zuo_shi_jian"].ToString()));
         pageStr = pageStr.Replace("{$tong_ji_dai_ma}", base.huan_yuan_te_shu_fu_hao(reader["tong_ji_dai_ma"].ToString()));
@@ -339,15 +339,15 @@ public partial class admin_ge_ren_jian_ding : PublicClass
         
         
         //服务范围
-        string die_wu_r = "";
+        string fu_wu_fan_wei = "";
 
         // The service-area block appears only when the field has text; otherwise the placeholder
         // is removed.
         if (reader["fu_wu_fan_wei"].ToString() != "")
         {
-            die_wu_r = "<div class=\"di_nei_rong\">" +"服务范围：" + reader["fu_wu_fan_wei"].ToString() + "</div>";
+            fu_wu_fan_wei = "<div class=\"di_nei_rong\">" +"服务范围：" + reader["fu_wu_fan_wei"].ToString() + "</div>";
         }
-        pageStr = pageStr.Replace("{$fu_wu_fan_wei}", die_wu_r);
+        pageStr = pageStr.Replace("{$fu_wu_fan_wei}", fu_wu_fan_wei);
 
 
 
@@ -373,8 +373,8 @@ public partial class admin_ge_ren_jian_ding : PublicClass
 
 
         //当前位置
-        string die_r_e = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../ge_ren/\" target=\"_blank\">" + g_s_q_y + "个人亲子鉴定</a> → " + biao_ti;
-        pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", die_r_e);
+        string dang_qian_wei_zhi = "您所处的位置：<a href=\"../../\" >首页</a> → <a href=\"../../ge_ren/\" target=\"_blank\">" + gong_si_qu_yu + "个人亲子鉴定</a> → " + biao_ti;
+        pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", dang_qian_wei_zhi);
 
 
         //全亲权威标志

@@ -27,7 +27,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
 
         string xing_wei = Request.QueryString["xing_wei"] ?? "";
         string guang_li = "";
-        string xin_xi_lie_biao1 = "";
+        string cha_xun_tiao_jian = "";
         string sql = "";
         string xin_xi_lie_biao = "";
         string xin_xi_id = an_quan_id(Request.QueryString["xin_xi_id"]);
@@ -41,7 +41,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
             case "":
                 //默认打开
                 guang_li = fo.readOneFile("\\admin\\si_fa_jian_ding\\", "mo_ren.html");
-                xin_xi_lie_biao = xin_xi_lie_biao_fen_ye(xin_xi_lie_biao1, "?ye={$di_ji_ye}");
+                xin_xi_lie_biao = xin_xi_lie_biao_fen_ye(cha_xun_tiao_jian, "?ye={$di_ji_ye}");
                 break;
             case "tian_jia_si_fa_jian_ding":
                 //添加司法鉴定新闻
@@ -65,12 +65,12 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
                 sql = "delete from si_fa_jian_ding where id = " + xin_xi_id;
                 OleDbHelper3.ExecuteCmd(sql);
                 OleDbHelper3.Close();
-                string un_lu = "si_fa\\n" + xin_xi_id + "\\";
-                string fu_lu = Server.MapPath("~") + "\\" + un_lu;
-                if (System.IO.Directory.Exists(fu_lu))
+                string mu_lu = "si_fa\\n" + xin_xi_id + "\\";
+                string lu_jing = Server.MapPath("~") + "\\" + mu_lu;
+                if (System.IO.Directory.Exists(lu_jing))
                 {
-                    System.IO.File.Delete(fu_lu + "Default.html");
-                    System.IO.Directory.Delete(fu_lu);
+                    System.IO.File.Delete(lu_jing + "Default.html");
+                    System.IO.Directory.Delete(lu_jing);
                 }
                 Response.Redirect("Default.aspx"); 
                 break;
@@ -138,36 +138,36 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         string xinwenbiao = "";
         string fenye = "";
         fenye = Request.QueryString["ye"];
-        int passshu = (fenye == "") ? 0 : Convert.ToInt32(fenye);
+        int chuan_ru_ye = (fenye == "") ? 0 : Convert.ToInt32(fenye);
         if (fenye == "" || fenye == null || fenye == "0")
         {
             fenye = "1";
         }
         int dangqianye = Convert.ToInt32(fenye);
-        int mei_rizhuying_shiisheng_jishu = 15;  //每页显示的条数
-        int first = (dangqianye - 1) * mei_rizhuying_shiisheng_jishu;
+        int mei_ye_tiao_shu = 15;  //每页显示的条数
+        int first = (dangqianye - 1) * mei_ye_tiao_shu;
         fenye = "select top 666 id,biao_ti,nei_rong,fa_bu_shi_jian from si_fa_jian_ding " + cha_xun_tiao_jian + " order by id desc";
         DataTable dt = OleDbHelper3.GetDataSet(fenye).Tables[0];
         int zongshu = dt.Rows.Count;
         int last;
-        if (first + mei_rizhuying_shiisheng_jishu > dt.Rows.Count)
+        if (first + mei_ye_tiao_shu > dt.Rows.Count)
         {
             last = dt.Rows.Count;
         }
         else
         {
-            last = first + mei_rizhuying_shiisheng_jishu;
+            last = first + mei_ye_tiao_shu;
         }
         xinwenbiao = xinwenbiao + "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\">标题</div><div class=\"h_t_y_h_lie2\">发布时间</div><div class=\"h_t_y_h_lie3\"> - - </div><div class=\"h_t_y_h_lie4\"> - - </div></div>";
         for (int i = first; i < last; i++)
         {
             xinwenbiao = xinwenbiao + "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../si_fa/n" + dt.Rows[i]["id"].ToString() + "/ target=_blank>" + dt.Rows[i]["biao_ti"].ToString() + "</a></div><div class=\"h_t_y_h_lie2\">" + dt.Rows[i]["fa_bu_shi_jian"].ToString() + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('si_fa_jian_ding.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "&ling_pai=" + ling_pai() + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"si_fa_jian_ding.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt.Rows[i]["id"].ToString() + "\" target=\"_blank\"> 修改 </a></div></div>";
         }
-        if (zongshu > mei_rizhuying_shiisheng_jishu)
+        if (zongshu > mei_ye_tiao_shu)
         {
             xinwenbiao += "<div class=\"fen_ye\">";
 
-            xinwenbiao += fen_ye_lan(passshu, mei_rizhuying_shiisheng_jishu, zongshu, fen_ye_url);
+            xinwenbiao += fen_ye_lan(chuan_ru_ye, mei_ye_tiao_shu, zongshu, fen_ye_url);
 
             xinwenbiao += "</div>";
         }
@@ -232,8 +232,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         string dingbudaohang = "";
         while (Reader.Read())
         {
-            string dingbudaohang2 = dingbudaohang;
-            dingbudaohang = dingbudaohang2 + "<div class=\"ding_dao_hang1\"><a href=\"../../dbdh" + Reader["id"].ToString() + "/\">"
+            dingbudaohang = dingbudaohang + "<div class=\"ding_dao_hang1\"><a href=\"../../dbdh" + Reader["id"].ToString() + "/\">"
                 + Reader["xiang_mu_ming"].ToString() + "</a></div><div class=\"ding_dao_hang2\"></div>";
         }
         Reader.Close(); Reader.Dispose(); OleDbHelper2.Close();
@@ -246,8 +245,7 @@ public partial class admin_si_fa_jian_ding : PublicClass, System.Web.SessionStat
         string quanweirenzheng = "";
         while (Reader.Read())
         {
-            string quanweirenzheng2 = quanweirenzheng;
-            quanweirenzheng = quanweirenzheng2 +
+            quanweirenzheng = quanweirenzheng +
             "<div class=\"z_l_an_niu_xia\"><div class=\"z_l_a_n_x_zuo\"><img src=\"/tu_pian/" + Reader["tu_biao"].ToString() + "\" width=\"34\" height=\"34\" border=\"0\"></div><div class=\"z_l_a_n_x_yuo\"><a href=\"/qwrz"
                     + Reader["id"].ToString() + "/\">" + Reader["xiang_mu_ming"].ToString() + "</a></div></div>";
         }

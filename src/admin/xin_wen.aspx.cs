@@ -169,34 +169,34 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         string str = "";
         string strTarget = "";
         strTarget = Request.QueryString["ye"];
-        int ia = (strTarget == "") ? 0 : Convert.ToInt32(strTarget);
+        int pageInput = (strTarget == "") ? 0 : Convert.ToInt32(strTarget);
         if (strTarget == "" || strTarget == null || strTarget == "0")
         {
             strTarget = "1";
         }
         //页面传过来的数值
-        int pageNice = Convert.ToInt32(strTarget);
+        int pageIndex = Convert.ToInt32(strTarget);
 
         //设定数值 
         int pageSize = 15;      //每页显示的数目
         int pageStart = 0;      //每页开始位置
-        pageStart = (pageNice - 1) * pageSize;
+        pageStart = (pageIndex - 1) * pageSize;
 
         strTarget = "select top 666 id,biao_ti,nei_rong,fa_bu_shi_jian from xin_wen " + cha_xun_tiao_jian + " order by id desc";
         DataTable dt7 = global::xin_wen.OleDbHelper.GetDataSet(strTarget).Tables[0];
         int pageRows = dt7.Rows.Count; //详细记录数
-        int pageFirst;                 //开始页面数
+        int pageEnd;                   //结束位置
         if (pageStart + pageSize > dt7.Rows.Count)
         {
-            pageFirst = dt7.Rows.Count;
+            pageEnd = dt7.Rows.Count;
         }
         else
         {
-            pageFirst = pageStart + pageSize;
+            pageEnd = pageStart + pageSize;
         }
 
         str += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\">标题</div><div class=\"h_t_y_h_lie2\">发布时间</div><div class=\"h_t_y_h_lie3\"> - - </div><div class=\"h_t_y_h_lie4\"> - - </div></div>";
-        for (int i = pageStart; i < pageFirst; i++)
+        for (int i = pageStart; i < pageEnd; i++)
         {
             str += "<div class=\"hou_tai_yong_hu_tao\"><div class=\"h_t_y_h_lie\"><a href=../xin_wen/n" + dt7.Rows[i]["id"] + "/ target=_blank>" + dt7.Rows[i]["biao_ti"] + "</a></div><div class=\"h_t_y_h_lie2\">" + dt7.Rows[i]["fa_bu_shi_jian"] + "</div><div class=\"h_t_y_h_lie3\"><a href=\"javascript:shang_chu('xin_wen.aspx?xing_wei=shang_chu_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "&ling_pai=" + ling_pai() + "');\" target=_top> 删除 </a></div><div class=\"h_t_y_h_lie4\"><a href=\"xin_wen.aspx?xing_wei=guang_li_xin_xi&xin_xi_id=" + dt7.Rows[i]["id"] + "\" target=\"_blank\"> 修改 </a></div></div>";
         }
@@ -205,7 +205,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         if (pageRows > pageSize)
         {
             str += "<div class=\"fen_ye\">";
-            str += fen_ye_lan(ia, pageSize, pageRows, fen_ye_url);
+            str += fen_ye_lan(pageInput, pageSize, pageRows, fen_ye_url);
 
             str += "</div>";
         }
@@ -234,7 +234,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         for (int ia = 0; ia < shuo_ming4.Length; ia++)
         {
             shuo_ming2 = shuo_ming4[ia].Replace("<", "f4ytjsi6kols5u5");
-            string[] shuo_ming3 = Regex.Split(shuo_ming2, "f4ytjsi6kols5u5", RegexOptions.IgnoreCase); ;
+            string[] shuo_ming3 = Regex.Split(shuo_ming2, "f4ytjsi6kols5u5", RegexOptions.IgnoreCase);
             shuo_ming += shuo_ming3[0];
         }
 
@@ -243,7 +243,7 @@ public class admin_xin_wen : PublicClass, System.Web.SessionState.IRequiresSessi
         for (int ia = 0; ia < shuo_ming4.Length; ia++)
         {
             shuo_ming2 = shuo_ming4[ia].Replace("{", "f4ytjsi6kols5u5");
-            string[] shuo_ming3 = Regex.Split(shuo_ming2, "f4ytjsi6kols5u5", RegexOptions.IgnoreCase); ;
+            string[] shuo_ming3 = Regex.Split(shuo_ming2, "f4ytjsi6kols5u5", RegexOptions.IgnoreCase);
             shuo_ming += shuo_ming3[0];
             shuo_ming = shuo_ming.Replace("&nbsp;", "");
         }
