@@ -24,7 +24,6 @@ public class _Default : PublicClass
         pageStr = fo.readOneFile(@"\mo_ban\", "tou.html");
         pageStr += fo.readOneFile(@"\mo_ban\shou_ye\", "Default.html");
         pageStr += fo.readOneFile(@"\mo_ban\", "wei.html");
-        string strTxt = "";
         string strSql3 = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
         OleDbDataReader jm3;
         jm3 = guang_li_yuan.OleDbHelper2.GetDataReader(strSql3);
@@ -246,8 +245,7 @@ public class _Default : PublicClass
         q.Dispose();
         tai_er_jian_ding.OleDbHelper5.Close();
         pageStr = pageStr.Replace("{$tai_er5_lie}", teq);
-        // strTxt is always empty here, so only the result of fang_dao_ban is appended.
-        pageStr += strTxt + fang_dao_ban("no");
+        pageStr += fang_dao_ban("no");
         // Overwrites Default.html; an empty folder argument is passed to writeOneFile.
         fo.writeOneFile("", "Default.html", pageStr);
         pageStr = "ok";

@@ -15,7 +15,7 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
     /// </summary>
     public string fan_hui_liu_yan()
     {
-        string a = "";
+        string sql = "";
 
 
         string xing_wei = Request.QueryString["xing_wei"]; //行为
@@ -62,11 +62,11 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
             System.DateTime time1 = System.DateTime.Now;
             //写入到数据库
 
-            a = "insert into [liu_yan](xing_ming,you_xiang,di_zhi,dian_hua,nei_rong,fa_bu_shi_jian) " +
+            sql = "insert into [liu_yan](xing_ming,you_xiang,di_zhi,dian_hua,nei_rong,fa_bu_shi_jian) " +
                                   "values('" + zhuan_yi(xing_ming) + "','" + zhuan_yi(you_xiang) + "','" + zhuan_yi(di_zhi) + "','" + zhuan_yi(dian_hua) + "','" + zhuan_yi(nei_rong) + "','" +
                                   time1.Year + "年" + time1.Month + "月" + time1.Day + "日')";
             // Values go into the SQL text literally, so each one passes through zhuan_yi first.
-            liu_yan.OleDbHelper6.ExecuteCmd(a);
+            liu_yan.OleDbHelper6.ExecuteCmd(sql);
 
 
 
@@ -89,10 +89,10 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
 
 
         //推出公司的各种信息
-        a = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
+        sql = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
 
         // Only the row with id 1 is read. Read() is called once and its result is not checked.
-        System.Data.OleDb.OleDbDataReader DataReaderObj = guang_li_yuan.OleDbHelper2.GetDataReader(a);
+        System.Data.OleDb.OleDbDataReader DataReaderObj = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
         DataReaderObj.Read();
 
         pageStr = pageStr.Replace("{$gong_si_qu_yu}", (huan_yuan_te_shu_fu_hao(DataReaderObj["gong_si_qu_yu"].ToString())));
@@ -133,8 +133,8 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
 
 
         //推出当前所有的顶部导航
-        a = "select id,xiang_mu_ming from [ding_bu_dao_hang]";
-        System.Data.OleDb.OleDbDataReader DataReaderObj2 = guang_li_yuan.OleDbHelper2.GetDataReader(a);
+        sql = "select id,xiang_mu_ming from [ding_bu_dao_hang]";
+        System.Data.OleDb.OleDbDataReader DataReaderObj2 = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
         string ding_dao_hang1 = "";
         while (DataReaderObj2.Read())
         {
@@ -151,8 +151,8 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
 
 
         //推出当前所有的权威认证
-        a = "select id,xiang_mu_ming,tu_biao from [quan_wei_ren_zheng]";
-        System.Data.OleDb.OleDbDataReader DataReaderObj3 = guang_li_yuan.OleDbHelper2.GetDataReader(a);
+        sql = "select id,xiang_mu_ming,tu_biao from [quan_wei_ren_zheng]";
+        System.Data.OleDb.OleDbDataReader DataReaderObj3 = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
         string quan_wei_ren_zheng = "";
         while (DataReaderObj3.Read())
         {

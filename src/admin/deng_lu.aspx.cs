@@ -26,7 +26,7 @@ public partial class admin_deng_lu : PublicClass
             sql = "select yong_hu_ming,mi_ma from [guang_li_yuan] where id = 1";
             odr = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
             odr.Read();
-            if (odr["yong_hu_ming"].ToString().ToLower().ToString() == username.ToLower().ToString() && odr["mi_ma"].ToString() == password)
+            if (odr["yong_hu_ming"].ToString().ToLower() == username.ToLower() && odr["mi_ma"].ToString() == password)
             {
                 chuang_jian_deng_lu("hou_tai");
                 Response.Write("<script> alert('登录成功'); </script>");

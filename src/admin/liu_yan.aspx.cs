@@ -31,7 +31,7 @@ public partial class admin_liu_yan : PublicClass
         if (xing_wei == null) { xing_wei = ""; }
         string mo_ren = "";
         string cha_xun_tiao_jian = "";
-        string yuanyin = "";
+        string sql = "";
         string da_na_lie_biao = "";
         string shang_chu_xin_xi_id = Request.QueryString["xin_xi_id"];
 
@@ -50,8 +50,8 @@ public partial class admin_liu_yan : PublicClass
                 // this session's ling_pai.
                 if (int.TryParse(shang_chu_xin_xi_id, out shang_chu_id) && ling_pai_dui())
                 {
-                    yuanyin = "delete from liu_yan where id = " + shang_chu_id;
-                    OleDbHelper6.ExecuteCmd(yuanyin);
+                    sql = "delete from liu_yan where id = " + shang_chu_id;
+                    OleDbHelper6.ExecuteCmd(sql);
                     OleDbHelper6.Close();
                 }
                 // After a delete the browser goes back to the page it came from, so the admin
@@ -75,7 +75,7 @@ public partial class admin_liu_yan : PublicClass
         int dq_ye = (ye == "") ? 0 : Convert.ToInt32(ye);
         // A missing, empty or zero page number falls back to page 1 for the slice.
         if (ye == "" || ye == null || ye == "0") { ye = "1"; }
-        System.Int32 dijiye = Convert.ToInt32(ye);
+        int dijiye = Convert.ToInt32(ye);
         int meiyetiaoshu = 15;
         // Page 1 starts at row 0, page 3 at row 30, fifteen rows per page.
         int kaiyshi = (dijiye - 1) * meiyetiaoshu;

@@ -17,8 +17,8 @@ public partial class admin_shou_ye_jin_tai : PublicClass
             // logged-out user.
             Response.Redirect("deng_lu.aspx");
         }
-        _Default qwe = new _Default();
-        if (qwe.shou_ye() == "ok")
+        _Default zhu_ye = new _Default();
+        if (zhu_ye.shou_ye() == "ok")
         {
             pageStr = fo.readOneFile("\\admin\\", "shou_ye_jin_tai.html");
         }
