@@ -60,14 +60,14 @@ public class admin_ding_bu_dao_hang : PublicClass
                 zi_duan = fo.readOneFile(@"\admin\ding_bu_dao_hang\", "guang_li_xin_xi.html");
                 zi_duan = zi_duan.Replace("{$xin_xi_id}", xin_xi_id);             
                 sql = "select xiang_mu_ming,nei_rong from [ding_bu_dao_hang] where id = " + xin_xi_id;
-                OleDbDataReader oleDbReader13 = OleDbHelper2.GetDataReader(sql);
+                OleDbDataReader reader_xin_xi = OleDbHelper2.GetDataReader(sql);
                 // The result of Read is not checked. If no row has this id, reading the columns
                 // throws.
-                oleDbReader13.Read();
-                    zi_duan = zi_duan.Replace("{$xiang_mu_ming}", oleDbReader13["xiang_mu_ming"].ToString());
-                    zi_duan = zi_duan.Replace("{$nei_rong}", huan_yuan_te_shu_fu_hao(oleDbReader13["nei_rong"].ToString()));
-                oleDbReader13.Close();
-                oleDbReader13.Dispose();
+                reader_xin_xi.Read();
+                    zi_duan = zi_duan.Replace("{$xiang_mu_ming}", reader_xin_xi["xiang_mu_ming"].ToString());
+                    zi_duan = zi_duan.Replace("{$nei_rong}", huan_yuan_te_shu_fu_hao(reader_xin_xi["nei_rong"].ToString()));
+                reader_xin_xi.Close();
+                reader_xin_xi.Dispose();
                 OleDbHelper2.Close();
                 break;
             case "xiu_gai":
@@ -88,78 +88,78 @@ public class admin_ding_bu_dao_hang : PublicClass
                 pageStr += fo.readOneFile(@"\mo_ban\wen_zhang\", "wen_zhang.html");
                 pageStr += fo.readOneFile(@"\mo_ban\", "wei.html");
                 sql = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,tong_ji_dai_ma,fu_wu_fan_wei from [guang_li_yuan] where id = 1";
-                OleDbDataReader oleDbReader15 = OleDbHelper2.GetDataReader(sql);
-                oleDbReader15.Read();
-                    pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(oleDbReader15["gong_si_qu_yu"].ToString()));
-                    pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(oleDbReader15["lian_xi_ren"].ToString()));
-                    pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(oleDbReader15["di_zhi"].ToString()));
-                    pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(oleDbReader15["dian_hua1"].ToString()));
+                OleDbDataReader reader_wang_zhan = OleDbHelper2.GetDataReader(sql);
+                reader_wang_zhan.Read();
+                    pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["gong_si_qu_yu"].ToString()));
+                    pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["lian_xi_ren"].ToString()));
+                    pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["di_zhi"].ToString()));
+                    pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["dian_hua1"].ToString()));
                     // The second and third phones always get a " - " prefix, even when the column
                     // is empty.
-                    pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(oleDbReader15["dian_hua2"].ToString()));
-                    pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(oleDbReader15["dian_hua3"].ToString()));
-                    pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(oleDbReader15["you_xiang"].ToString()));
-                    pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(oleDbReader15["bie_an"].ToString()));
-                    String wan_zhan_ming = huan_yuan_te_shu_fu_hao(oleDbReader15["wan_zhan_ming"].ToString());
+                    pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(reader_wang_zhan["dian_hua2"].ToString()));
+                    pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(reader_wang_zhan["dian_hua3"].ToString()));
+                    pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["you_xiang"].ToString()));
+                    pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["bie_an"].ToString()));
+                    String wan_zhan_ming = huan_yuan_te_shu_fu_hao(reader_wang_zhan["wan_zhan_ming"].ToString());
                     pageStr = pageStr.Replace("{$wan_zhan_ming}", wan_zhan_ming);
-                    pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(oleDbReader15["gong_zuo_shi_jian"].ToString()));
-                    pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(oleDbReader15["tong_ji_dai_ma"].ToString()));
+                    pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["gong_zuo_shi_jian"].ToString()));
+                    pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(reader_wang_zhan["tong_ji_dai_ma"].ToString()));
                     String fu_wu_fan_wei = "";
                         // An empty service range leaves no label at all. Otherwise the raw column
                         // value is wrapped in a div.
-                        if (oleDbReader15["fu_wu_fan_wei"].ToString() != "")
+                        if (reader_wang_zhan["fu_wu_fan_wei"].ToString() != "")
                         {
-                            fu_wu_fan_wei = "<div class=\"di_nei_rong\">服务范围：" + oleDbReader15["fu_wu_fan_wei"].ToString() + "</div>";
+                            fu_wu_fan_wei = "<div class=\"di_nei_rong\">服务范围：" + reader_wang_zhan["fu_wu_fan_wei"].ToString() + "</div>";
                         }
                         pageStr = pageStr.Replace("{$fu_wu_fan_wei}", fu_wu_fan_wei);
-                oleDbReader15.Close();
-                oleDbReader15.Dispose();
+                reader_wang_zhan.Close();
+                reader_wang_zhan.Dispose();
                 OleDbHelper2.Close();
 
                 //顶部导航
                 sql = "select id,xiang_mu_ming from [ding_bu_dao_hang]";
-                OleDbDataReader oleDbReader16 = OleDbHelper2.GetDataReader(sql);
-                String str16 = "";
-                while (oleDbReader16.Read())
+                OleDbDataReader reader_dao_hang = OleDbHelper2.GetDataReader(sql);
+                String dao_hang = "";
+                while (reader_dao_hang.Read())
                 {
-                    str16 = str16
+                    dao_hang = dao_hang
                  + "<div class=\"ding_dao_hang1\">"
                 + "<a "
-                    + "href=\"../../dbdh" + oleDbReader16["id"].ToString() + "/\"" + ">"
-                    + oleDbReader16["xiang_mu_ming"].ToString()
+                    + "href=\"../../dbdh" + reader_dao_hang["id"].ToString() + "/\"" + ">"
+                    + reader_dao_hang["xiang_mu_ming"].ToString()
                 + "</a>"
                 + "</div>"
                 + "<div class=\"ding_dao_hang2\"></div>";
 
                 }
-                oleDbReader16.Close();
-                oleDbReader16.Dispose();
+                reader_dao_hang.Close();
+                reader_dao_hang.Dispose();
                 OleDbHelper2.Close();
-                pageStr = pageStr.Replace("{$ding_bu_dao_hang}", str16);
+                pageStr = pageStr.Replace("{$ding_bu_dao_hang}", dao_hang);
                 //当前位置
-                String str17 = "您所处的位置：<a href=\"../../\" >首页</a> → " + xiang_mu_ming;
-                pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", str17);
+                String dang_qian_wei_zhi = "您所处的位置：<a href=\"../../\" >首页</a> → " + xiang_mu_ming;
+                pageStr = pageStr.Replace("{$dang_qian_wei_zhi}", dang_qian_wei_zhi);
 
                 //左侧认证
                 sql = "select id,xiang_mu_ming,tu_biao from [quan_wei_ren_zheng]";
-                OleDbDataReader oleDbReader18 = OleDbHelper2.GetDataReader(sql);
-                String str18 = "";
-                while (oleDbReader18.Read())
+                OleDbDataReader reader_ren_zheng = OleDbHelper2.GetDataReader(sql);
+                String ren_zheng = "";
+                while (reader_ren_zheng.Read())
                 {
-                    str18 = str18
+                    ren_zheng = ren_zheng
                 + "<div class=\"z_l_an_niu_xia\">"
                 + "<div class=\"z_l_a_n_x_zuo\">"
-                + "<img src=\"/tu_pian/" + oleDbReader18["tu_biao"].ToString() + "\" width=\"34\" height=\"34\" border=\"0\">"
+                + "<img src=\"/tu_pian/" + reader_ren_zheng["tu_biao"].ToString() + "\" width=\"34\" height=\"34\" border=\"0\">"
                 + "</div>"
                 + "<div class=\"z_l_a_n_x_yuo\">"
-                + "<a href=\"/qwrz" + oleDbReader18["id"].ToString() + "/\">" + oleDbReader18["xiang_mu_ming"].ToString() + "</a>"
+                + "<a href=\"/qwrz" + reader_ren_zheng["id"].ToString() + "/\">" + reader_ren_zheng["xiang_mu_ming"].ToString() + "</a>"
                 + "</div>"
                 + "</div>";
                 }
-                oleDbReader18.Close();
-                oleDbReader18.Dispose();
+                reader_ren_zheng.Close();
+                reader_ren_zheng.Dispose();
                 OleDbHelper2.Close();
-                pageStr = pageStr.Replace("{$quan_wei_ren_zheng}", str18);
+                pageStr = pageStr.Replace("{$quan_wei_ren_zheng}", ren_zheng);
 
 
                 // The title is the entry name followed by the site name, which is read from the
