@@ -37,6 +37,12 @@ public class PublicClass : System.Web.UI.Page
         return Request.QueryString["ling_pai"] == ling_pai();
     }
 
+    //来源网址：请求带 Referer 时回到它，没有时回到 mo_ren
+    public string lai_yuan(string mo_ren)
+    {
+        return Request.UrlReferrer == null ? mo_ren : Request.UrlReferrer.ToString();
+    }
+
     //还原特殊符号：&#39; 还原为 '，&quot; 还原为 "
     public string huan_yuan_te_shu_fu_hao(string zi_fu)
     {

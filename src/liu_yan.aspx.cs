@@ -189,7 +189,7 @@ public partial class liu_yan2 : PublicClass , System.Web.SessionState.IRequiresS
     {
         // Refresh with zero delay sends the browser back to where the form was posted from, or to
         // this page when the request carries no Referer header.
-        return "<meta http-equiv=refresh content=\"0;URL=" + HttpUtility.HtmlAttributeEncode(Request.UrlReferrer == null ? Request.Path : Request.UrlReferrer.ToString()) + "\">";
+        return "<meta http-equiv=refresh content=\"0;URL=" + HttpUtility.HtmlAttributeEncode(lai_yuan(Request.Path)) + "\">";
     }
 
     /// <summary>

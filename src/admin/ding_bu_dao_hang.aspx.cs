@@ -215,7 +215,7 @@ public class admin_ding_bu_dao_hang : PublicClass
                 fo.writeOneFile(@"\dbdh" + xin_xi_id + @"\", "Default.html", pageStr);
                 // After saving, the browser goes back to the page that posted the form, or to this
                 // entry's form when the request carries no Referer header.
-                Response.Redirect(Request.UrlReferrer == null ? "ding_bu_dao_hang.aspx?xin_xi_id=" + xin_xi_id : Request.UrlReferrer.ToString());
+                Response.Redirect(lai_yuan("ding_bu_dao_hang.aspx?xin_xi_id=" + xin_xi_id));
                 break;
         }
         // str is never filled, so the list placeholder is always cleared. When saving, zi_duan is

@@ -56,7 +56,7 @@ public partial class admin_liu_yan : PublicClass
                 }
                 // After a delete the browser goes back to the page it came from, so the admin
                 // lands on the same list page (the list when there is no Referer).
-                Response.Redirect(Request.UrlReferrer == null ? "liu_yan.aspx" : Request.UrlReferrer.ToString());
+                Response.Redirect(lai_yuan("liu_yan.aspx"));
                 break;
         }
 

@@ -207,7 +207,7 @@ public partial class admin_quan_wei_ren_zheng : PublicClass
                 // A request without a Referer header goes back to this entry's form. By default the
                 // redirect also ends the response, so the code after the switch never runs for a
                 // save.
-                Response.Redirect(Request.UrlReferrer == null ? "quan_wei_ren_zheng.aspx?xin_xi_id=" + xin_xi_id : Request.UrlReferrer.ToString());
+                Response.Redirect(lai_yuan("quan_wei_ren_zheng.aspx?xin_xi_id=" + xin_xi_id));
 		        break;
         }
 
