@@ -8,7 +8,7 @@ port=${PORT:-8080}
 
 # 编译：没有 dll 或源文件比它新
 dll="$gen/site/bin/wang_zhan.dll"
-if [ ! -f "$dll" ] || [ -n "$(find "$gen"/0*_*/src "$gen/src" "$gen/stubs" "$gen/wang_zhan.csproj" -newer "$dll" -print -quit)" ]; then
+if [ ! -f "$dll" ] || [ -n "$(find "$gen/src" "$gen/stubs" "$gen/wang_zhan.csproj" -newer "$dll" -print -quit)" ]; then
   dotnet build "$gen/wang_zhan.csproj" -nologo -v q >&2
 fi
 if [ "$zhan" != "$gen/site" ]; then mkdir -p "$zhan/bin" && cp "$gen/site/bin/"* "$zhan/bin/"; fi
